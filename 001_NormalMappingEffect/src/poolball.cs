@@ -1,0 +1,432 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Net;
+using Microsoft.Xna.Framework.Storage;
+using HexyTrench;
+using ExtreameJigsawMadness;
+using Garvazo;
+using NormalMappingEffect;
+namespace NormalMappingEffect
+{
+	// Token: 0x0200004E RID: 78
+	public class poolball : actor
+	{
+		// Token: 0x04000219 RID: 537
+		private RollingAverage clockDelta = new RollingAverage(100);
+
+		// Token: 0x0400021A RID: 538
+		public float insidetabletimemax = 1f;
+
+		// Token: 0x0400021B RID: 539
+		public RenderTargetCube RefCubeMap;
+
+		// Token: 0x0400021C RID: 540
+		public float currentSmoothing;
+
+		// Token: 0x0400021D RID: 541
+		public poolball.balltate simulationState;
+
+		// Token: 0x0400021E RID: 542
+		public poolball.balltate previousState;
+
+		// Token: 0x0400021F RID: 543
+		public poolball.balltate displayState;
+
+		// Token: 0x04000220 RID: 544
+		public bool insidetable = true;
+
+		// Token: 0x04000221 RID: 545
+		public float insidetabletime;
+
+		// Token: 0x04000222 RID: 546
+		public float holderpercent;
+
+		// Token: 0x04000223 RID: 547
+		public int mytype;
+
+		// Token: 0x04000224 RID: 548
+		public int ballsnumber;
+
+		// Token: 0x04000225 RID: 549
+		public Effect myeffect;
+
+		// Token: 0x04000226 RID: 550
+		private Vector3 lastframpos = default(Vector3);
+
+		// Token: 0x04000227 RID: 551
+		public Vector3 rotationaxix;
+
+		// Token: 0x04000228 RID: 552
+		public bool atrackposition;
+
+		// Token: 0x04000229 RID: 553
+		public int myballnumber;
+
+		// Token: 0x0400022A RID: 554
+		public bool setrendertarget;
+
+		// Token: 0x0400022B RID: 555
+		private Quaternion myrotation = Quaternion.Identity;
+
+		// Token: 0x0400022C RID: 556
+		public Vector3 spinamount = default(Vector3);
+
+		// Token: 0x0400022D RID: 557
+		public Vector3 forwardsbackspin = default(Vector3);
+
+		// Token: 0x0400022E RID: 558
+		public Color mycolor = Color.Red;
+
+		// Token: 0x0400022F RID: 559
+		private EffectParameter camerapos;
+
+		// Token: 0x04000230 RID: 560
+		private EffectTechnique shadowmap;
+
+		// Token: 0x04000231 RID: 561
+		private EffectTechnique depthtech;
+
+		// Token: 0x04000232 RID: 562
+		private EffectTechnique ballsnoshadow;
+
+		// Token: 0x04000233 RID: 563
+		private EffectTechnique optmisedballsnoshadow;
+
+		// Token: 0x04000234 RID: 564
+		private EffectTechnique ballsshadow;
+
+		// Token: 0x04000235 RID: 565
+		private Matrix world;
+		// Token: 0x06000643 RID: 1603 RVA: 0x00007C30 File Offset: 0x00005E30
+		public void ApplyPrediction(GameTime gameTime, TimeSpan latency, float packetSendTime)
+		{
+			// Positive when this packet arrived later than the running average (clockDelta, last
+			// 100 samples), negative when earlier. Adding it to latency corrects for jitter as
+			// well as fixed delay.
+			float totalSeconds = (float)gameTime.TotalGameTime.TotalSeconds;
+			float value = totalSeconds - packetSendTime;
+			this.clockDelta.AddValue(value);
+			float num = value - this.clockDelta.AverageValue;
+			latency += TimeSpan.FromSeconds((double)num);
+			TimeSpan t;
+			// Replays the simulation in whole 1/60 s steps and drops any remainder. For example,
+			// 40 ms gives 2 steps. A negative latency gives none.
+			for (t = TimeSpan.FromSeconds(0.016666666666666666); latency >= t; latency -= t)
+			{
+				this.UpdateState(ref this.simulationState);
+			}
+		}
+
+		// Token: 0x06000644 RID: 1604 RVA: 0x00007CAC File Offset: 0x00005EAC
+		public void UpdateRemote(int framesBetweenPackets, bool enablePrediction)
+		{
+			// With framesBetweenPackets = 4 the blend loses 0.25 per call and reaches zero after
+			// four calls. A value of 0 gives infinity, so the blend drops straight to zero.
+			float num = 1f / (float)framesBetweenPackets;
+			this.currentSmoothing -= num;
+			if (this.currentSmoothing < 0f)
+			{
+				this.currentSmoothing = 0f;
+			}
+			if (enablePrediction)
+			{
+				this.UpdateState(ref this.simulationState);
+				// previousState only matters while it is still blended in, so it stops being
+				// advanced once smoothing reaches zero.
+				if (this.currentSmoothing > 0f)
+				{
+					this.UpdateState(ref this.previousState);
+				}
+			}
+			if (this.currentSmoothing > 0f)
+			{
+				this.ApplySmoothing();
+			}
+			else
+			{
+				// balltate is a struct, so this copies the state and later steps on
+				// simulationState do not move the display.
+				this.displayState = this.simulationState;
+			}
+			this.position = this.displayState.Position;
+			this.onGround = this.displayState.onground;
+			this.speed = this.velocity.Length();
+			this.velocity = this.displayState.Velocity;
+		}
+
+		// Token: 0x06000645 RID: 1605 RVA: 0x00007D74 File Offset: 0x00005F74
+		private void UpdateState(ref poolball.balltate state)
+		{
+			// Velocity is applied as a per-step displacement, with no time scaling.
+			state.Position += state.Velocity;
+			// TimeSpan.FromSeconds rounds to whole milliseconds, so this uses 17 ms: 0.46 * 0.017
+			// ≈ 0.0078 removed per step.
+			float num = 0.46f * ((float)TimeSpan.FromSeconds(0.016666666666666666).Milliseconds / 1000f);
+			state.Velocity -= state.Velocity * num;
+		}
+
+		// Token: 0x06000646 RID: 1606 RVA: 0x00007DC4 File Offset: 0x00005FC4
+		private void ApplySmoothing()
+		{
+			// Smoothing 1 shows the old state only, and 0 shows the new one.
+			this.displayState.Position = Vector3.Lerp(this.simulationState.Position, this.previousState.Position, this.currentSmoothing);
+			this.displayState.Velocity = Vector3.Lerp(this.simulationState.Velocity, this.previousState.Velocity, this.currentSmoothing);
+			// The onground flag cannot be blended, so it switches halfway.
+			if (this.currentSmoothing > 0.5f)
+			{
+				this.displayState.onground = this.previousState.onground;
+				return;
+			}
+			this.displayState.onground = this.simulationState.onground;
+		}
+
+		// Token: 0x06000647 RID: 1607 RVA: 0x00007E60 File Offset: 0x00006060
+		public void render(bool shadow, bool depth, bool noshadow, bool optmised, Matrix view, Matrix projection, Matrix splitlightview)
+		{
+			this.myeffect.Parameters["View"].SetValue(view);
+			this.myeffect.Parameters["Projection"].SetValue(projection);
+			this.myeffect.Parameters["World"].SetValue(this.world);
+			// Only one technique is used, in this priority order: shadow, depth, noshadow,
+			// optmised, then the full shadowed draw.
+			if (shadow)
+			{
+				this.myeffect.CurrentTechnique = this.shadowmap;
+				this.myeffect.Parameters["LightViewProj"].SetValue(splitlightview);
+			}
+			else if (depth)
+			{
+				this.myeffect.CurrentTechnique = this.depthtech;
+			}
+			else if (noshadow)
+			{
+				this.myeffect.CurrentTechnique = this.ballsnoshadow;
+			}
+			else if (optmised)
+			{
+				this.myeffect.CurrentTechnique = this.optmisedballsnoshadow;
+			}
+			else
+			{
+				this.myeffect.CurrentTechnique = this.ballsshadow;
+			}
+			this.camerapos.SetValue(this.myracescreen.cameraposition);
+			this.myeffect.Parameters["LightDirection"].SetValue(-this.myracescreen.lightDir);
+			// Apply commits the parameters set above. Anything changed after it would not reach
+			// this draw.
+			this.myeffect.CurrentTechnique.Passes[0].Apply();
+			this.myracescreen.drawball();
+		}
+
+		// Token: 0x06000648 RID: 1608 RVA: 0x00007FAC File Offset: 0x000061AC
+		public void settexture(Texture2D newtexture)
+		{
+			this.myeffect.Parameters["Texture"].SetValue(newtexture);
+		}
+
+		// Token: 0x06000649 RID: 1609 RVA: 0x00007FD4 File Offset: 0x000061D4
+		public void setenviromentmap(TextureCube texturetoset)
+		{
+			// Only the first call sets the map. Later calls are ignored while setrendertarget
+			// stays true.
+			if (!this.setrendertarget)
+			{
+				this.myeffect.Parameters["EnvironmentMap"].SetValue(texturetoset);
+			}
+			this.setrendertarget = true;
+		}
+
+		// Token: 0x0600064B RID: 1611 RVA: 0x000080BC File Offset: 0x000062BC
+		public poolball(Effect effecttoclone, Texture2D balltexture, GameScreen myscreen)
+		{
+			this.Radius = 4.9f;
+			this.Mass = 1f;
+			this.myracescreen = (poolscreen)myscreen;
+			// The sphere is 1 unit larger than the ball.
+			this.myboundingsphere = new BoundingSphere(this.position, this.Radius + 1f);
+			// The passed Effect is used as is, not copied. Any ball given the same instance shares
+			// these settings, which is why render sets the matrices and technique on every draw.
+			this.myeffect = effecttoclone;
+			this.myeffect.Parameters["Texture"].SetValue(balltexture);
+			// 64 pixels per cube face.
+			this.RefCubeMap = new RenderTargetCube(this.myracescreen.ScreenManager.GraphicsDevice, 64, false, SurfaceFormat.Color, DepthFormat.Depth24);
+			this.myeffect.Parameters["LightDirection"].SetValue(-this.myracescreen.lightDir);
+			this.shadowmap = this.myeffect.Techniques["CreateShadowMap"];
+			this.depthtech = this.myeffect.Techniques["depthTechnique1"];
+			this.ballsnoshadow = this.myeffect.Techniques["ballsDrawWithNoShadowMap"];
+			this.optmisedballsnoshadow = this.myeffect.Techniques["optmisedballsDrawWithNoShadowMap"];
+			this.ballsshadow = this.myeffect.Techniques["ballsDrawWithShadowMap"];
+			this.camerapos = this.myeffect.Parameters["cameraPosition"];
+			this.myeffect.Parameters["SpecularPower"].SetValue(26f);
+			this.myeffect.Parameters["Shininess"].SetValue(0.9f);
+			this.right = Vector3.Right;
+			this.Up = Vector3.Up;
+			this.playerheading = Vector3.Forward;
+		}
+
+		// Token: 0x0600064C RID: 1612 RVA: 0x00008250 File Offset: 0x00006450
+		public void seperateships()
+		{
+			for (int i = 0; i < this.myracescreen.balls.Count; i++)
+			{
+				if (this.myracescreen.balls[i] != this)
+				{
+					Vector3 position = this.myracescreen.balls[i].position - this.position;
+					float num2 = this.Radius + this.myracescreen.balls[i].Radius;
+					float num3 = position.Length();
+					if (num3 < num2)
+					{
+						// Centres closer than 1 unit fall back to a fixed push direction instead
+						// of scaling a near-zero vector.
+						if (num3 < 1f)
+						{
+							num3 = 1f;
+							position = Vector3.One;
+						}
+						// position * (sum/dist - 1) is the overlap depth along the centre line.
+						// With radii 4.9 + 4.9 = 9.8 at distance 8, the push is 1.8 units away
+						// from the other ball. Only this ball's velocity changes.
+						float num4 = num2 / num3 - 1f;
+						position *= num4;
+						float num5 = 1f;
+						this.velocity -= position * num5;
+					}
+				}
+			}
+		}
+
+		// Token: 0x0600064D RID: 1613 RVA: 0x00008372 File Offset: 0x00006572
+		public override void impact(ref actor hitby, ref float impactforce)
+		{
+			// Sound and packet fire at most once per frame and only above 0.15. The base impact
+			// still runs every time.
+			if (!this.CollidedThisFrame && impactforce > 0.15f)
+			{
+				this.myracescreen.sendimpactpacket();
+				this.myracescreen.soundBank.PlayCue("ballimpact");
+			}
+			base.impact(ref hitby, ref impactforce);
+		}
+
+		// Token: 0x0600064E RID: 1614 RVA: 0x000083B4 File Offset: 0x000065B4
+		public override bool touch(actor touchedby)
+		{
+			// Type 2 never counts as first hit. Once firstballhit is set, it stays until cleared
+			// elsewhere.
+			if (this.myracescreen.firstballhit == null && this.mytype != 2)
+			{
+				this.myracescreen.firstballhit = this;
+			}
+			return true;
+		}
+
+		// Token: 0x0600064F RID: 1615 RVA: 0x000083E8 File Offset: 0x000065E8
+		public override void moveaftercollision(GameTime gameTime)
+		{
+			base.moveaftercollision(gameTime);
+			if (this.velocity != Vector3.Zero)
+			{
+				this.onGround = false;
+			}
+			// collide takes velocity by ref, but velocity is then restored from m_vel. Any change
+			// collide makes through that argument is replaced.
+			this.m_vel = this.velocity;
+			this.position = base.collide(ref this.position, ref this.velocity, ref this.Radius, 3, false);
+			this.velocity = this.m_vel;
+			if (!this.onGround)
+			{
+				// Gravity of 4 units/s² applies only while airborne.
+				this.velocity += new Vector3(0f, -4f, 0f) * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+			}
+			this.myboundingsphere.Center = this.position;
+			float num = 0.46f * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+			this.velocity -= this.velocity * num;
+		}
+
+		// Token: 0x06000650 RID: 1616 RVA: 0x000084C0 File Offset: 0x000066C0
+		public override void update(GameTime gameTime)
+		{
+			base.update(gameTime);
+			this.Mass = 1f;
+			if (this.onGround)
+			{
+				// Side spin curves the path and decays by 0.01 per second. It is snapped to zero
+				// within ±0.0001.
+				if (this.spinnamount > 0.0001f)
+				{
+					this.velocity = Vector3.Transform(this.velocity, Matrix.CreateRotationY(this.spinnamount));
+					this.spinnamount -= 0.01f * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+				}
+				else if (this.spinnamount < -0.0001f)
+				{
+					this.velocity = Vector3.Transform(this.velocity, Matrix.CreateRotationY(this.spinnamount));
+					this.spinnamount += 0.01f * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+				}
+				else
+				{
+					this.spinnamount = 0f;
+				}
+			}
+			if (this.onGround && this.forwardsbackspin != Vector3.Zero)
+			{
+				if (this.forwardsbackspin.Length() > 0.001f)
+				{
+					this.velocity += this.forwardsbackspin / 1.5f;
+					// At 16 ms this removes about 1.6% of the remaining spin per frame.
+					float num = 0.999f * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+					this.forwardsbackspin -= this.forwardsbackspin * num;
+				}
+				else
+				{
+					this.forwardsbackspin = Vector3.Zero;
+				}
+			}
+			Matrix matrix = default(Matrix);
+			matrix.Forward = this.playerheading;
+			matrix.Up = this.Up;
+			// Rebuilds an orthonormal basis from heading and up so that drift from repeated
+			// rotations does not skew the model.
+			matrix.Right = -Vector3.Cross(matrix.Forward, matrix.Up);
+			matrix.Right.Normalize();
+			matrix.Forward = Vector3.Cross(matrix.Up, matrix.Right);
+			matrix.Forward = Vector3.Normalize(matrix.Forward);
+			// Taken before this frame's roll, so world uses the previous frame's orientation.
+			Quaternion quaternion = Quaternion.CreateFromRotationMatrix(matrix);
+			if (this.velocity != Vector3.Zero)
+			{
+				Vector3 vector = this.velocity;
+				vector.Y = 0f;
+				// Purely vertical motion is skipped because the cross product with Up would be
+				// zero and Normalize would give NaN.
+				if (vector != Vector3.Zero)
+				{
+					this.rotationaxix = Vector3.Normalize(Vector3.Cross(vector, Vector3.Up));
+					// Roll angle is 6.05 * speed * seconds. For example, speed 2 over 16 ms gives
+					// about 0.19 rad.
+					this.myrotation = Quaternion.CreateFromAxisAngle(-this.rotationaxix, 6.05f * (this.speed / 1f) * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f));
+					this.Up = Vector3.Transform(this.Up, this.myrotation);
+					this.right = Vector3.Transform(this.right, this.myrotation);
+					this.playerheading = Vector3.Transform(this.playerheading, this.myrotation);
+				}
+			}
+			this.world = (Matrix.CreateScale(this.scale) * Matrix.CreateFromQuaternion(quaternion)) * Matrix.CreateTranslation(this.position);
+		}
+
+		// Token: 0x0200005C RID: 92
+		public struct balltate
+		{
+			// Token: 0x04000241 RID: 577
+			public Vector3 Position;
+
+			// Token: 0x04000242 RID: 578
+			public Vector3 Velocity;
+
+			// Token: 0x04000243 RID: 579
+			public bool onground;
+		}
+	}
+}

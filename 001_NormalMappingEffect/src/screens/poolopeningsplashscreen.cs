@@ -1,0 +1,20 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Net;
+using Microsoft.Xna.Framework.Storage;
+using HexyTrench;
+
+namespace NormalMappingEffect.screens
+{
+/// <summary>
+/// Uses the base splash screen unchanged.
+/// </summary>
+class poolopeningsplashscreen : openingsplashscreen
+	{
+		
+   }
+}
