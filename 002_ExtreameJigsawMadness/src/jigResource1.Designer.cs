@@ -184,5 +184,17 @@ namespace ExtreameJigsawMadness {
                 return ResourceManager.GetString("autolocktital", resourceCulture);
             }
         }
+        
+        public static string hexygame {
+            get {
+                return ResourceManager.GetString("hexygame", resourceCulture);
+            }
+        }
+        
+        public static string menugruntassult {
+            get {
+                return ResourceManager.GetString("menugruntassult", resourceCulture);
+            }
+        }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using HexyTrench;
-using Philsengine.XNA_Extended_System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;

@@ -11,7 +11,6 @@ using HexyTrench;
 
 using PhilsDatastuffJigsaw;
 
-using Ixsafen.Singleplayersaveandloaddata;
 #endregion
 
 

@@ -13,6 +13,7 @@ using Microsoft.Advertising.Mobile.Xna;
 #if WINDOWS_PHONE_TRIAL
 using Microsoft.Advertising.Mobile.Xna;
 #endif
+using HexyTrench;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
@@ -20,15 +21,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Philsengine;
-using Philsengine.binaryzones;
-using Magicbasecode.xnacodebase;
-using Magicbasecode.drawingstuff;
-using OblarelTrench;
-using Philsengine.controls;
-using Philsengine.imagescreens;
-using Philsengine.Imageandscreenclasses;
-using Philsengine.Scenes;
 
 
 #endregion

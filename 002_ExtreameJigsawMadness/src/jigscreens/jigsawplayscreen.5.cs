@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using HexyTrench;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
@@ -11,7 +12,6 @@ using Microsoft.Xna.Framework.Storage;
 using System.Xml.Serialization;
 using System.Threading;
 using ExtreameJigsawMadness.pieces;
-using JaldaVel;
 using Quadetix;
 
 namespace ExtreameJigsawMadness.jigscreens

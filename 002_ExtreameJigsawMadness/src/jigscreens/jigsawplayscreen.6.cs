@@ -15,7 +15,7 @@ using Microsoft.Xna.Framework.Net;
 using ExtreameJigsawMadness;
 namespace ExtreameJigsawMadness.jigscreens
 {
-    public class jigsawplayscreen : jigsawbasescreen
+    public partial class jigsawplayscreen : jigsawbasescreen
     {
         /// <summary>
         /// Speaks the final ten-second countdown once per second. Each flag latches when its cue

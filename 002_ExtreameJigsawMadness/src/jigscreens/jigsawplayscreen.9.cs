@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Net;
 
 using jigPieces = ExtreameJigsawMadness.pieces.jigsawpiece;
-using jigGame = Philsenginebasefiles.Game1;
 using ExtreameJigsawMadness.pieces;
 namespace ExtreameJigsawMadness.jigscreens
 {

@@ -494,7 +494,7 @@ namespace ExtreameJigsawMadness.jigscreens
     string playername = "";
     // A keyboard player has no controller index of its own, so the name is taken from the gamer
     // signed in on PlayerIndex.One.
-    if (currentplayers[0].controllmethod == controllmethod.keyboard) {
+    if (currentplayers[0].controllmethod == 0) {
      var gamer = SignedInGamer.SignedInGamers[Microsoft.Xna.Framework.PlayerIndex.One];
      if (gamer != null) {
       playername = gamer.Gamertag;
@@ -580,7 +580,7 @@ namespace ExtreameJigsawMadness.jigscreens
         /// </summary>
         private string getplayername(int playernumber) {
             string playername = "";
-            if(currentplayers[playernumber].controllmethod == controllmethod.keyboard) {
+            if(currentplayers[playernumber].controllmethod == 0) {
                 var gamer = SignedInGamer.SignedInGamers[Microsoft.Xna.Framework.PlayerIndex.One];
                 if(gamer != null) {
                     playername = gamer.Gamertag;

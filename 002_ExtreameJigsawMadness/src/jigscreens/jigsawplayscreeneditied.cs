@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Audio;
 using HexyTrench;
 using Microsoft.Xna.Framework.Input;
-using jigsawbasecode;
 using Microsoft.Xna.Framework.GamerServices;
 
 

@@ -45,7 +45,7 @@ namespace ExtreameJigsawMadness.jigscreens
         private int currentnumberofcuts = 3;
         private bool arrowpulseup = false;
 
-        public List<ExtreameJigsawMadness.jigsawplayscreen.jigsawbaseimage> imagestopictfrom =new List<ExtreameJigsawMadness.jigsawplayscreen.jigsawbaseimage>();
+        public List<jigsawplayscreen.jigsawbaseimage> imagestopictfrom =new List<jigsawplayscreen.jigsawbaseimage>();
 
         private float arrowpulseamount = 1f;
         private float arrowpulseamountmin = 0.8f;
