@@ -690,8 +690,8 @@ namespace ExtreameJigsawMadness.jigscreens
             textPosition.Y -= tempfont.MeasureString(text).Y / 2f * spirtescaling;
 
 
-            Color titleColor = new Color(232, 232, 232, TransitionAlpha);
-            Color titleColorblack = new Color(0, 0, 0, TransitionAlpha);
+            Color titleColor = new Color(232, 232, 232, (int)TransitionAlpha);
+            Color titleColorblack = new Color(0, 0, 0, (int)TransitionAlpha);
             Vector2 texttitalpos = textPosition;
             // Raises the heading 87 px so the five score rows and the hint fit under it.
             if (showinghighscore)
@@ -721,8 +721,8 @@ namespace ExtreameJigsawMadness.jigscreens
             float y;
             string text = "wew";
 
-            Color titleColor = new Color(232, 232, 232, TransitionAlpha);
-            Color titleColorblack = new Color(0, 0, 0, TransitionAlpha);
+            Color titleColor = new Color(232, 232, 232, (int)TransitionAlpha);
+            Color titleColorblack = new Color(0, 0, 0, (int)TransitionAlpha);
 
             // The slide-in and slide-out distances differ, so the table moves off further while
             // leaving than it does while arriving. The squared TransitionPosition eases the
@@ -749,7 +749,7 @@ namespace ExtreameJigsawMadness.jigscreens
                 x = textoffset2;
                 y += 30;
                 textPosition = (new Vector2(x, y));
-                tempspriteBatch.DrawString(tempfont, text, textPosition + titleoffset1, new Color(0, 0, 0, TransitionAlpha), 0, new Vector2(0, 0), spritescaling, SpriteEffects.None, 0);
+                tempspriteBatch.DrawString(tempfont, text, textPosition + titleoffset1, new Color(0, 0, 0, (int)TransitionAlpha), 0, new Vector2(0, 0), spritescaling, SpriteEffects.None, 0);
                 tempspriteBatch.DrawString(tempfont, text, textPosition, titleColor, 0, new Vector2(0, 0), spritescaling, SpriteEffects.None, 0);
                 x = ScreenManager.GraphicsDevice.Viewport.Width / 2;
                 if (jigProgram.jigsavedhighscores.singleplayerscoresnames != null)
@@ -759,7 +759,7 @@ namespace ExtreameJigsawMadness.jigscreens
                         text = jigProgram.jigsavedhighscores.singleplayerscoresnames[i];
                         x = textoffset2 + 30;
                         textPosition = (new Vector2(x, y));
-                        tempspriteBatch.DrawString(tempfont, text, textPosition + titleoffset1, new Color(0, 0, 0, TransitionAlpha), 0, new Vector2(0, 0), spritescaling, SpriteEffects.None, 0);
+                        tempspriteBatch.DrawString(tempfont, text, textPosition + titleoffset1, new Color(0, 0, 0, (int)TransitionAlpha), 0, new Vector2(0, 0), spritescaling, SpriteEffects.None, 0);
                         tempspriteBatch.DrawString(tempfont, text, textPosition, titleColor, 0, new Vector2(0, 0), spritescaling, SpriteEffects.None, 0);
                         // The score is a float shown with no decimals. Its text is centred on
                         // textoffset by moving it left by half its scaled width.
@@ -770,7 +770,7 @@ namespace ExtreameJigsawMadness.jigscreens
                         x -= pointsize2.X / 2 * spritescaling;
                         textPosition = (new Vector2(x, y));
 
-                        tempspriteBatch.DrawString(tempfont, text, textPosition + titleoffset1, new Color(0, 0, 0, TransitionAlpha), 0, new Vector2(0, 0), spritescaling, SpriteEffects.None, 0);
+                        tempspriteBatch.DrawString(tempfont, text, textPosition + titleoffset1, new Color(0, 0, 0, (int)TransitionAlpha), 0, new Vector2(0, 0), spritescaling, SpriteEffects.None, 0);
                         tempspriteBatch.DrawString(tempfont, text, textPosition, titleColor, 0, new Vector2(0, 0), spritescaling, SpriteEffects.None, 0);
                     }
                 }
@@ -802,13 +802,13 @@ namespace ExtreameJigsawMadness.jigscreens
             y += 30;
             textPosition = (new Vector2(x, y));
             text = ("Press X for full Highscores");
-            tempspriteBatch.DrawString(tempfont, text, textPosition + titleoffset1, new Color(0, 0, 0, TransitionAlpha), 0, new Vector2(0, 0), spritescaling, SpriteEffects.None, 0);
+            tempspriteBatch.DrawString(tempfont, text, textPosition + titleoffset1, new Color(0, 0, 0, (int)TransitionAlpha), 0, new Vector2(0, 0), spritescaling, SpriteEffects.None, 0);
             tempspriteBatch.DrawString(tempfont, text, textPosition, titleColor, 0, new Vector2(0, 0), spritescaling, SpriteEffects.None, 0);
 
             Vector2 buttonXtextPosition = textPosition;
             buttonXtextPosition.X += 82;
             buttonXtextPosition.Y += 3;
-            tempspriteBatch.Draw(buttonXTexture, buttonXtextPosition, null, new Color(255, 255, 255, TransitionAlpha), 0, new Vector2(0, 0), .35f, SpriteEffects.None, 0);
+            tempspriteBatch.Draw(buttonXTexture, buttonXtextPosition, null, new Color(255, 255, 255, (int)TransitionAlpha), 0, new Vector2(0, 0), .35f, SpriteEffects.None, 0);
             tempspriteBatch.End();
         }
         public override void HandleInput(InputState input)

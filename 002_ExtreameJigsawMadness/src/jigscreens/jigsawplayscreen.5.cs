@@ -213,7 +213,7 @@ namespace ExtreameJigsawMadness.jigscreens
                             {
                                 // The colour starts fully transparent, and each region below sets
                                 // its alpha.
-                                Color mycolour = new Color(normaldata[(newx + loopx) + ((newy + loopy) * (int)intendedimagewidth)].R, normaldata[newx + loopx + ((newy + loopy) * (int)intendedimagewidth)].G, normaldata[newx + loopx + ((newy + loopy) * (int)intendedimagewidth)].B, (int)0);
+                                Color mycolour = new Color(normaldata[(newx + loopx) + ((newy + loopy) * (int)intendedimagewidth)].R, normaldata[newx + loopx + ((newy + loopy) * (int)intendedimagewidth)].G, normaldata[newx + loopx + ((newy + loopy) * (int)intendedimagewidth)].B, (byte)0);
                                 
 
 

@@ -489,7 +489,7 @@ namespace ExtreameJigsawMadness.jigscreens
             centrey -= 768/2;
 
 
-            Color tintColor = new Color(255, 255, 255, TransitionAlpha);
+            Color tintColor = new Color(255, 255, 255, (int)TransitionAlpha);
 
 
            
@@ -506,7 +506,7 @@ namespace ExtreameJigsawMadness.jigscreens
             mycolourvector = mycolourvector;
             mycolourvector.W = TransitionAlpha;
             Color mycolour = new Color(mycolourvector);
-            Color whitecolour = new Color(255, 255, 255, TransitionAlpha);
+            Color whitecolour = new Color(255, 255, 255, (int)TransitionAlpha);
 
             float widthrestored = 1f * 8;
             float heightrestored = 1f * 4.6f;
@@ -579,7 +579,7 @@ namespace ExtreameJigsawMadness.jigscreens
                 {
                     scale = ((62 * 2 * hf) - 10) / thumbnails[myimage].mytexture.Height;
                 }
-                spriteBatch.Draw(thumbnails[myimage].mytexture, textPosition4, null, new Color(128, 128, 128, TransitionAlpha), 0f,
+                spriteBatch.Draw(thumbnails[myimage].mytexture, textPosition4, null, new Color(128, 128, 128, (int)TransitionAlpha), 0f,
                     new Vector2(thumbnails[myimage].mytexture.Width / 2f, thumbnails[myimage].mytexture.Height / 2f), scale, SpriteEffects.None, 0f);
 
 
@@ -630,7 +630,7 @@ namespace ExtreameJigsawMadness.jigscreens
                 {
                     scale = ((62 * 2 * hf) - 10) / thumbnails[thumbnailnumber].mytexture.Height;
                 }
-                spriteBatch.Draw(thumbnails[thumbnailnumber].mytexture, textPosition4, null, new Color(255, 255, 255, TransitionAlpha), 0f,
+                spriteBatch.Draw(thumbnails[thumbnailnumber].mytexture, textPosition4, null, new Color(255, 255, 255, (int)TransitionAlpha), 0f,
                     new Vector2(thumbnails[thumbnailnumber].mytexture.Width / 2f, thumbnails[thumbnailnumber].mytexture.Height / 2f), scale, SpriteEffects.None, 0f);
 
 
@@ -658,7 +658,7 @@ namespace ExtreameJigsawMadness.jigscreens
 
                 // Every string is drawn twice, first in black offset by 1,1 and then in white, to
                 // give a drop shadow.
-                spriteBatch.DrawString(font, stringtodraw, textPosition4 + textPosition, new Color(0, 0, 0, TransitionAlpha), 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
+                spriteBatch.DrawString(font, stringtodraw, textPosition4 + textPosition, new Color(0, 0, 0, (int)TransitionAlpha), 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
                 spriteBatch.DrawString(font, stringtodraw, textPosition4, whitecolour, 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
 
 
@@ -681,7 +681,7 @@ namespace ExtreameJigsawMadness.jigscreens
 
                 textPosition4 = new Vector2(xmenucentre, ymenutop);
 
-                spriteBatch.DrawString(font, stringtodraw, textPosition4 + textPosition, new Color(0, 0, 0, TransitionAlpha), 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
+                spriteBatch.DrawString(font, stringtodraw, textPosition4 + textPosition, new Color(0, 0, 0, (int)TransitionAlpha), 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
                 spriteBatch.DrawString(font, stringtodraw, textPosition4, whitecolour, 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
 
 
@@ -700,7 +700,7 @@ namespace ExtreameJigsawMadness.jigscreens
                 textPosition4.X -= (font.MeasureString(stringtodraw).X * usethisfont) / 2;
 
 
-                spriteBatch.DrawString(font, stringtodraw, textPosition4 + textPosition, new Color(0, 0, 0, TransitionAlpha), 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
+                spriteBatch.DrawString(font, stringtodraw, textPosition4 + textPosition, new Color(0, 0, 0, (int)TransitionAlpha), 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
                 spriteBatch.DrawString(font, stringtodraw, textPosition4, whitecolour, 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
 
                 #region changeme
@@ -716,7 +716,7 @@ namespace ExtreameJigsawMadness.jigscreens
 
                     
 
-                    spriteBatch.Draw(arrowtexture, new Vector2(textPosition4.X, textPosition4.Y) + textPosition, null, new Color(0, 0, 0, TransitionAlpha), 0f,
+                    spriteBatch.Draw(arrowtexture, new Vector2(textPosition4.X, textPosition4.Y) + textPosition, null, new Color(0, 0, 0, (int)TransitionAlpha), 0f,
     new Vector2(arrowtexture.Width / 2f, arrowtexture.Height / 2f), new Vector2(0.3f * arrowpulseamount, 0.3f * arrowpulseamount), SpriteEffects.None, 0f);
                     spriteBatch.Draw(arrowtexture, new Vector2(textPosition4.X, textPosition4.Y), null, whitecolour, 0f,
                     new Vector2(arrowtexture.Width / 2f, arrowtexture.Height / 2f), new Vector2(0.3f*arrowpulseamount, 0.3f * arrowpulseamount), SpriteEffects.None, 0f);
@@ -726,7 +726,7 @@ namespace ExtreameJigsawMadness.jigscreens
                     textPosition4.X -= maximumstringwidth / 2;
                     textPosition4.X -= myoffset;
 
-                    spriteBatch.Draw(arrowtexture, new Vector2(textPosition4.X, textPosition4.Y) + textPosition, null, new Color(0, 0, 0, TransitionAlpha), 0f,
+                    spriteBatch.Draw(arrowtexture, new Vector2(textPosition4.X, textPosition4.Y) + textPosition, null, new Color(0, 0, 0, (int)TransitionAlpha), 0f,
     new Vector2(arrowtexture.Width / 2f, arrowtexture.Height / 2f), new Vector2(0.3f * arrowpulseamount, 0.3f * arrowpulseamount), SpriteEffects.FlipHorizontally, 0f);
                     spriteBatch.Draw(arrowtexture, new Vector2(textPosition4.X, textPosition4.Y), null, whitecolour, 0f,
                     new Vector2(arrowtexture.Width / 2f, arrowtexture.Height / 2f), new Vector2(0.3f * arrowpulseamount, 0.3f * arrowpulseamount), SpriteEffects.FlipHorizontally, 0f);
@@ -750,7 +750,7 @@ namespace ExtreameJigsawMadness.jigscreens
                 maximumstringwidth =( font.MeasureString(stringtodraw).X * usethisfont);
 
                 
-                spriteBatch.DrawString(font, stringtodraw, textPosition4 + textPosition, new Color(0, 0, 0, TransitionAlpha), 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
+                spriteBatch.DrawString(font, stringtodraw, textPosition4 + textPosition, new Color(0, 0, 0, (int)TransitionAlpha), 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
                 spriteBatch.DrawString(font, stringtodraw, textPosition4, whitecolour, 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
 
                 textPosition4.X = viewport.Width / 2;
@@ -764,7 +764,7 @@ namespace ExtreameJigsawMadness.jigscreens
                 textPosition4.X -= (font.MeasureString(stringtodraw).X * usethisfont) / 2;
                 textPosition4.Y += 140;
 
-                spriteBatch.DrawString(font, stringtodraw, textPosition4 + textPosition, new Color(0, 0, 0, TransitionAlpha), 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
+                spriteBatch.DrawString(font, stringtodraw, textPosition4 + textPosition, new Color(0, 0, 0, (int)TransitionAlpha), 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
                 spriteBatch.DrawString(font, stringtodraw, textPosition4, whitecolour, 0.0f, new Vector2(0, 0), usethisfont, SpriteEffects.None, 0.0f);
 
 
@@ -779,7 +779,7 @@ namespace ExtreameJigsawMadness.jigscreens
                     textPosition4.X += maximumstringwidth / 2;
                     textPosition4.X += myoffset;
 
-                    spriteBatch.Draw(arrowtexture, new Vector2(textPosition4.X, textPosition4.Y) + textPosition, null, new Color(0, 0, 0, TransitionAlpha), 0f,
+                    spriteBatch.Draw(arrowtexture, new Vector2(textPosition4.X, textPosition4.Y) + textPosition, null, new Color(0, 0, 0, (int)TransitionAlpha), 0f,
     new Vector2(arrowtexture.Width / 2f, arrowtexture.Height / 2f), new Vector2(0.3f * arrowpulseamount, 0.3f * arrowpulseamount), SpriteEffects.None, 0f);
                     spriteBatch.Draw(arrowtexture, new Vector2(textPosition4.X, textPosition4.Y), null, whitecolour, 0f,
                     new Vector2(arrowtexture.Width / 2f, arrowtexture.Height / 2f), new Vector2(0.3f * arrowpulseamount, 0.3f * arrowpulseamount), SpriteEffects.None, 0f);
@@ -789,7 +789,7 @@ namespace ExtreameJigsawMadness.jigscreens
                     textPosition4.X -= maximumstringwidth / 2;
                     textPosition4.X -= myoffset;
 
-                    spriteBatch.Draw(arrowtexture, new Vector2(textPosition4.X, textPosition4.Y) + textPosition, null, new Color(0, 0, 0, TransitionAlpha), 0f,
+                    spriteBatch.Draw(arrowtexture, new Vector2(textPosition4.X, textPosition4.Y) + textPosition, null, new Color(0, 0, 0, (int)TransitionAlpha), 0f,
     new Vector2(arrowtexture.Width / 2f, arrowtexture.Height / 2f), new Vector2(0.3f * arrowpulseamount, 0.3f * arrowpulseamount), SpriteEffects.FlipHorizontally, 0f);
                     spriteBatch.Draw(arrowtexture, new Vector2(textPosition4.X, textPosition4.Y), null, whitecolour, 0f,
                     new Vector2(arrowtexture.Width / 2f, arrowtexture.Height / 2f), new Vector2(0.3f * arrowpulseamount, 0.3f * arrowpulseamount), SpriteEffects.FlipHorizontally, 0f);
@@ -817,7 +817,7 @@ namespace ExtreameJigsawMadness.jigscreens
 
                 textPosition4 = new Vector2(xmenucentre, ymenutop);
 
-                spriteBatch.DrawString(font, stringtodraw, textPosition4 + textPosition, new Color(0, 0, 0, TransitionAlpha), 0.0f, new Vector2(0, 0), stringscale, SpriteEffects.None, 0.0f);
+                spriteBatch.DrawString(font, stringtodraw, textPosition4 + textPosition, new Color(0, 0, 0, (int)TransitionAlpha), 0.0f, new Vector2(0, 0), stringscale, SpriteEffects.None, 0.0f);
                 spriteBatch.DrawString(font, stringtodraw, textPosition4, whitecolour, 0.0f, new Vector2(0, 0), stringscale, SpriteEffects.None, 0.0f);
 
                 textPosition4 = new Vector2(viewport.Width / 2, viewport.Height / 2);
@@ -832,7 +832,7 @@ namespace ExtreameJigsawMadness.jigscreens
 
                 textPosition4 = new Vector2(xmenucentre, ymenutop);
 
-                spriteBatch.DrawString(font, stringtodraw, textPosition4 + textPosition, new Color(0, 0, 0, TransitionAlpha), 0.0f, new Vector2(0, 0), stringscale, SpriteEffects.None, 0.0f);
+                spriteBatch.DrawString(font, stringtodraw, textPosition4 + textPosition, new Color(0, 0, 0, (int)TransitionAlpha), 0.0f, new Vector2(0, 0), stringscale, SpriteEffects.None, 0.0f);
                 spriteBatch.DrawString(font, stringtodraw, textPosition4, whitecolour, 0.0f, new Vector2(0, 0), stringscale, SpriteEffects.None, 0.0f);
 
 
@@ -845,15 +845,15 @@ namespace ExtreameJigsawMadness.jigscreens
                 keyboardpos.X += 115 * stringscale;
 
 
-                spriteBatch.Draw(buttonATexture, keyboardpos, null, new Color(255, 255, 255, TransitionAlpha), 0.0f, new Vector2(0, 0), 0.4f , SpriteEffects.None, 0.0f);
+                spriteBatch.Draw(buttonATexture, keyboardpos, null, new Color(255, 255, 255, (int)TransitionAlpha), 0.0f, new Vector2(0, 0), 0.4f , SpriteEffects.None, 0.0f);
 
                 keyboardpos.X += 218*stringscale;
-                spriteBatch.Draw(buttonBTexture, keyboardpos, null, new Color(255, 255, 255, TransitionAlpha), 0.0f, new Vector2(0, 0), 0.4f, SpriteEffects.None, 0.0f);
+                spriteBatch.Draw(buttonBTexture, keyboardpos, null, new Color(255, 255, 255, (int)TransitionAlpha), 0.0f, new Vector2(0, 0), 0.4f, SpriteEffects.None, 0.0f);
 
             }
             else
             {
-                Color normalcolour = new Color(255, 255, 255, TransitionAlpha);
+                Color normalcolour = new Color(255, 255, 255, (int)TransitionAlpha);
 
                 Vector2 controltextpos = new Vector2(viewport.Width / 2f, viewport.Height / 2f);
 
@@ -865,7 +865,7 @@ namespace ExtreameJigsawMadness.jigscreens
                 controltextpos -= font.MeasureString(backbuttontext) * stringscale / 2;
 
 
-                spriteBatch.DrawString(font, backbuttontext, controltextpos + textPosition, new Color(0, 0, 0, TransitionAlpha), 0.0f, new Vector2(0, 0), stringscale, SpriteEffects.None, 0.0f);
+                spriteBatch.DrawString(font, backbuttontext, controltextpos + textPosition, new Color(0, 0, 0, (int)TransitionAlpha), 0.0f, new Vector2(0, 0), stringscale, SpriteEffects.None, 0.0f);
                 spriteBatch.DrawString(font, backbuttontext, controltextpos, normalcolour, 0.0f, new Vector2(0, 0), stringscale, SpriteEffects.None, 0.0f);
 
 
