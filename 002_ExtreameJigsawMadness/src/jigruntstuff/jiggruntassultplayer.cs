@@ -3,7 +3,6 @@ using HexyTrench;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using ExtreameJigsawMadness.particals;
-using HexyTrench.particals;
 
 namespace ExtreameJigsawMadness.jigruntstuff
 {

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using HexyTrench;
-using HexyTrench.Network;
 #endregion
 
 namespace ExtreameJigsawMadness.jigscreens

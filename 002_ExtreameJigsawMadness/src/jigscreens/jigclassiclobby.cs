@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Net;
 
 using HexyTrench;
-using HexyTrench.Network;
 using ExtreameJigsawMadness.jigscreens;
 #endregion
 

@@ -5,11 +5,9 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Net;
 
-using HexyTrench.Network;
 
 using HexyTrench;
 
-using PhilsDatastuffJigsaw;
 
 #endregion
 

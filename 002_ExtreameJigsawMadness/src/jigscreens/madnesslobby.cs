@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Net;
 
 using HexyTrench;
-using HexyTrench.Network;
 #endregion
 
 namespace ExtreameJigsawMadness.jigscreens
