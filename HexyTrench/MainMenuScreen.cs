@@ -560,13 +560,23 @@ namespace HexyTrench
                 spriteBatch.Draw(logotexture, titlePosition, null, myscreencoloure * fade, 0, Vector2.Zero, hexyscale, SpriteEffects.None, 0);
             }
             drawtitle(texttitalpos, titlePosition, spriteBatch, hexyscale, titleColorblack, titleColor);
+            spriteBatch.End();
 
-            // The entries slide in from the left.
+            // The entries slide in from the left, shrunk when needed so that all of them fit
+            // between the menu location and the bottom of the screen.
             Vector2 position = getmenulocation();
             if (ScreenState == ScreenState.TransitionOn)
                 position.X -= transitionOffset * 256;
             else
                 position.X -= transitionOffset * 512;
+
+            float menuheight = 0;
+            foreach (MenuEntry entry in MenuEntries)
+                menuheight += entry.GetHeight(this);
+            float room = ScreenManager.GraphicsDevice.Viewport.Height - position.Y - 10;
+            float menuscale = (menuheight > room && menuheight > 0) ? room / menuheight : 1;
+            Matrix menutransform = Matrix.CreateTranslation(-position.X, -position.Y, 0) * Matrix.CreateScale(menuscale) * Matrix.CreateTranslation(position.X, position.Y, 0);
+            spriteBatch.Begin(SpriteSortMode.Deferred, null, null, null, null, null, menutransform);
 
             for (int i = 0; i < MenuEntries.Count; i++)
             {
@@ -583,7 +593,8 @@ namespace HexyTrench
             }
             spriteBatch.End();
 
-            if (!string.IsNullOrEmpty(tipboxtext))
+            // The tip box waits for the storage, since it may show what was saved there.
+            if (everythingloaded && !string.IsNullOrEmpty(tipboxtext))
             {
                 Vector2 textsize = gameFont.MeasureString(tipboxtext) * .7f;
                 float wantedwith = Math.Max(textsize.X, showinghighscore ? 420 : 0) / 400f;
@@ -601,15 +612,16 @@ namespace HexyTrench
                 return;
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Matrix view = Matrix.CreateLookAt(new Vector3(0, 0, 10), Vector3.Zero, Vector3.Up);
-            Matrix projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver4, viewport.AspectRatio, 1, 100);
-            float slide = (float)Math.Pow(TransitionPosition, 2) * 8;
+            Matrix view = Matrix.CreateLookAt(new Vector3(0, 0, 60), Vector3.Zero, Vector3.Up);
+            Matrix projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver4, viewport.AspectRatio, 1, 200);
+            float slide = (float)Math.Pow(TransitionPosition, 2) * 40;
 
+            // A column of pieces at the right-hand edge, sliding out with the transition.
             Matrix[] pieces = new Matrix[3];
             for (int i = 0; i < pieces.Length; i++)
             {
                 pieces[i] = Matrix.CreateRotationY(modelrotation + i * 2.1f) * Matrix.CreateRotationX(0.4f * i)
-                          * Matrix.CreateTranslation(3.2f + slide, 1.8f - i * 1.6f, -2 * i);
+                          * Matrix.CreateTranslation(36 + slide, 14 - i * 14, 0);
             }
             instancedModel.DrawInstances(pieces, view, projection);
         }
