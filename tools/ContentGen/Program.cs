@@ -107,6 +107,25 @@ namespace ContentGen
                 case "hand":
                     // Opaque in a centred square (the part that picks pieces up), clear around it.
                     return (x, y) => (Math.Abs(x - w / 2 + 0.5) < w / 4.0 && Math.Abs(y - h / 2 + 0.5) < h / 4.0) ? Rgba(255, 255, 255, 255) : 0u;
+                case "frame":
+                    // A glow frame: white at the edges fading to clear an eighth of the way in, clear in the middle.
+                    return (x, y) =>
+                    {
+                        int edge = Math.Min(Math.Min(x, w - 1 - x), Math.Min(y, h - 1 - y));
+                        int a = Math.Max(0, 255 - edge * 255 / Math.Max(1, w / 8));
+                        return Rgba(255, 255, 255, a);
+                    };
+                case "dot":
+                    // A particle: a round spot fading to clear at its rim, white (red for names ending in "red").
+                    {
+                        bool red = name.EndsWith("red");
+                        return (x, y) =>
+                        {
+                            double d = Math.Sqrt(Math.Pow((x + 0.5) / w * 2 - 1, 2) + Math.Pow((y + 0.5) / h * 2 - 1, 2));
+                            int a = (int)(255 * Math.Max(0, 1 - d));
+                            return red ? Rgba(255, 40, 40, a) : Rgba(255, 255, 255, a);
+                        };
+                    }
                 case "mask-main":
                     // Square pieces: the quadrant meeting the grid vertex belongs to the corner whose piece lies there
                     // (top-left quadrant = corner 2 of the piece above-left, top-right = corner 3, bottom-left = corner 1,
