@@ -24,5 +24,11 @@ namespace HexyTrench
         public Color[] coloures = new Color[4];
         public float[] waterdiffrence = new float[4];
         public bool[] aiplayer = new bool[4];
+
+        /// <summary>
+        /// The computer players' level, and whether the game is one the computer plays.
+        /// </summary>
+        public int ailevel;
+        public bool aigame;
     }
 }
