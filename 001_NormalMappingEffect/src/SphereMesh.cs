@@ -71,7 +71,7 @@ namespace NormalMappingEffect
             }); 
             // WriteOnly buffers are filled once here and cannot be read back from this object.
             vBuffer = new VertexBuffer(GraphicsDevice, declaration, nVertices, BufferUsage.WriteOnly);
-            iBuffer = new IndexBuffer(GraphicsDevice, typeof(short), nIndices, BufferUsage.WriteOnly);
+            iBuffer = new IndexBuffer(GraphicsDevice, IndexElementSize.SixteenBits, nIndices, BufferUsage.WriteOnly);
             vBuffer.SetData(vertices);
             iBuffer.SetData(indices);
         }

@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using HexyTrench;
 using ExtreameJigsawMadness;
-using Garvazo;
 using NormalMappingEffect;
 namespace NormalMappingEffect
 {

@@ -8,10 +8,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using ExtreameJigsawMadness;
 using ExtreameJigsawMadness.jigscreens;
-using HexTrench;
-using ExtreameJigsawMadness.controls;
 using HexyTrench;
-using ExtreameJigsawMadness.screens;
 #endregion
 
 namespace NormalMappingEffect

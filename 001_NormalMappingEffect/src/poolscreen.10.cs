@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Net;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Audio;
-using ExtremeJigsawMadness;
 using Microsoft.Xna.Framework.Input;
 using HexyTrench;
 

@@ -960,7 +960,7 @@ namespace NormalMappingEffect
             if (foundCollison == true)
             {
                 // distance to collision: ’t’ is time of collision
-                double distToCollision = t * colPackage.m_velocity.Length();
+                float distToCollision = t * colPackage.m_velocity.Length();
                 // Does this triangle qualify for the closest hit?
                 // it does if it's the first hit or the closest
                 if (colPackage.m_collisionFound == false || distToCollision < colPackage.nearestDistance)
@@ -1060,7 +1060,7 @@ namespace NormalMappingEffect
 
             ballpottedthisturn = true;
 
-            if (currentgametype == gametype.Snooker || currentgametype == gametype.UkBlackBall)
+            if (currentgametype == gametype.eightball || currentgametype == gametype.UkBlackBall)
             {
                 //no team chosen yet
                 if (players[playerturn, teamplayersnumber[playerturn]].teamset == false)

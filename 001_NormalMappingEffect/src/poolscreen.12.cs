@@ -9,9 +9,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
 using ExtreameJigsawMadness;
-using Philssupermusicplayer;
-using TGCTerrainDemo;
-using ExtrameHockey;
+using Quadetix;
 using NormalMappingEffect;
 using HexyTrench;
 
@@ -19,12 +17,8 @@ namespace NormalMappingEffect
 {
     public partial class poolscreen : GameScreen
     {
-        public enum inhandrange { Baulk, Any };
 
-        public enum foulmode { Ballinhand, Shoot };
 
-        public enum gametype {eightball, nineball,
-        UkPyramidBall, ThreeQuarterPyramidBall, HalfPyramidBall, QuarterPyramidBall, OneSeventhPyramidBall, CircleBall, UkBlackBall, PiratePoolBall, TargetPoolBall}
 
 
         /// <summary>

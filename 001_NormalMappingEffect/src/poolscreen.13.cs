@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Content;
 using System.Xml.Serialization;
 using HexyTrench;
 using NormalMappingEffect.screens;
-using Garvazo;
 
 namespace NormalMappingEffect
 {

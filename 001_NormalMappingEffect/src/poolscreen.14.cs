@@ -11,7 +11,6 @@ using Microsoft.Xna.Framework.Storage;
 using HexyTrench;
 using NormalMappingEffect.screens;
 using NormalMappingEffect;
-using NormalMappingEffect.screens.menuscreens;
 using Microsoft.Xna.Framework.Media;
 using System.Xml.Serialization;
 #endregion

@@ -1,13 +1,12 @@
 #region Using Statements
 
 using HexyTrench;
-using HexyTrench.Events;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
 using ExtreameJigsawMadness;
-using Philssupermusicplayer;
+using Quadetix;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Content;
 #endregion

@@ -1,7 +1,7 @@
 #region Using Statements
 using System;
 using System.Linq;
-using Philssupermusicplayer;
+using Quadetix;
 using HexyTrench;
 
 using System.Net.Sockets;
@@ -22,7 +22,6 @@ namespace NormalMappingEffect
 {
     public partial class poolscreen : GameScreen
     {
-        private bool tryingtobuygame = false;
 
 
         public void buyselectedAccepted(object sender, EventArgs e)

@@ -12,7 +12,7 @@ using Microsoft.Xna.Framework.Storage;
 
 namespace NormalMappingEffect
 {
-	public class poolscreen : GameScreen
+	public partial class poolscreen : GameScreen
 	{
 		public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
 		{
@@ -637,7 +637,7 @@ namespace NormalMappingEffect
 			teamonlastball = false;
 			// Black-ball games are on the last ball when the player's group is cleared; nine-ball
 			// when the lowest ball left is the 9.
-			if (currentgametype == gametype.oldBlackBall || currentgametype == gametype.UkBlackBall)
+			if (currentgametype == gametype.eightball || currentgametype == gametype.UkBlackBall)
 			{
 				if (players[playerturn, teamplayersnumber[playerturn]].teamset && players[playerturn, teamplayersnumber[playerturn]].ballsleft == 0)
 				{
@@ -878,7 +878,7 @@ namespace NormalMappingEffect
 			// except on the break.
 			if (!teamssetthisturn && firstballhit != null)
 			{
-				if (currentgametype == gametype.oldBlackBall || currentgametype == gametype.UkBlackBall)
+				if (currentgametype == gametype.eightball || currentgametype == gametype.UkBlackBall)
 				{
 					if (players[playerturn, teamplayersnumber[playerturn]].teamset)
 					{

@@ -60,7 +60,7 @@ namespace NormalMappingEffect
 
         public enum AnimationPlaybackMode
         {
-            All,
+            CelebrateAndWave,
             Celebrate,
             Wave
         };

@@ -7,15 +7,12 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using DalvizoHiarcheryGame;
 using Microsoft.Xna.Framework.Media;
 using HexyTrench;
 using Microsoft.Xna.Framework.Storage;
-using badf;
 using System.Collections.ObjectModel;
 using Microsoft.Xna.Framework.Net;
 using NormalMappingEffect;
-using aaJigsawMadness;
 using NormalMappingEffect.poolocttreee;
 using System.Xml.Linq;
 
@@ -573,7 +570,7 @@ namespace NormalMappingEffect
             // are one group, 11 is the black and the rest are the other group. With balltype 0 the
             // numbered textures are remapped, and with other balltypes a plain group texture is
             // used.
-            if ((int)currentgametype == (int)gametype.Snooker || currentgametype == gametype.UkBlackBall)
+            if ((int)currentgametype == (int)gametype.eightball || currentgametype == gametype.UkBlackBall)
             {
                 Texture2D texturetopaintballwith = ballstexture[number];
                 if (balltype == 0)

@@ -4,7 +4,7 @@ using HexyTrench;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
-using Philssupermusicplayer;
+using Quadetix;
 namespace NormalMappingEffect
 {
 	public partial class poolscreen : GameScreen

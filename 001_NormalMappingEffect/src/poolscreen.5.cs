@@ -10,7 +10,7 @@ using System.Runtime;
 using System.Runtime.InteropServices;
 using System.IO.Compression;
 using HexyTrench;
-using Philssupermusicplayer;
+using Quadetix;
 using System.Xml.Serialization;
 namespace NormalMappingEffect
 {

@@ -156,11 +156,11 @@ namespace NormalMappingEffect
 
             // The button icons fade with TransitionAlpha rather than opacity2, so they do not
             // follow the panel's slide fade.
-            spriteBatch.Draw(leftthumbsticktexture, buttonpos2, null, new Color(255, 255, 255, TransitionAlpha), 0f, new Vector2(0, 0), 0.2f, SpriteEffects.None, 0);
+            spriteBatch.Draw(leftthumbsticktexture, buttonpos2, null, new Color(255, 255, 255, (int)TransitionAlpha), 0f, new Vector2(0, 0), 0.2f, SpriteEffects.None, 0);
             buttonpos2.X += 195;
             buttonpos2.Y -= 0;
 
-            spriteBatch.Draw(abuttontexture, buttonpos2, null, new Color(255, 255, 255, TransitionAlpha), 0f, new Vector2(0, 0), 0.4f, SpriteEffects.None, 0);
+            spriteBatch.Draw(abuttontexture, buttonpos2, null, new Color(255, 255, 255, (int)TransitionAlpha), 0f, new Vector2(0, 0), 0.4f, SpriteEffects.None, 0);
 
             spriteBatch.End();
         }

@@ -3,7 +3,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using PhilsSuperMusicPlayer;
+using Quadetix;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Content;
@@ -456,7 +456,7 @@ namespace NormalMappingEffect
             }
             // A new index buffer is created on every call, but the draw below uses the user-array
             // overload with trilist.
-            IndexBuffer i9 = new IndexBuffer(ScreenManager.GraphicsDevice, typeof(int), trilist.Length, BufferUsage.WriteOnly);
+            IndexBuffer i9 = new IndexBuffer(ScreenManager.GraphicsDevice, IndexElementSize.ThirtyTwoBits, trilist.Length, BufferUsage.WriteOnly);
             i9.SetData(trilist);
             ScreenManager.GraphicsDevice.Indices = i9;
            foreach (EffectPass pass in ScreenManager.basicEffect.CurrentTechnique.Passes)
@@ -539,7 +539,7 @@ namespace NormalMappingEffect
 
                 indexct += 6;
             }
-            roadIb = new IndexBuffer(ScreenManager.GraphicsDevice, typeof(int), trilist.Length, BufferUsage.WriteOnly);
+            roadIb = new IndexBuffer(ScreenManager.GraphicsDevice, IndexElementSize.ThirtyTwoBits, trilist.Length, BufferUsage.WriteOnly);
             roadIb.SetData(trilist);
             ScreenManager.GraphicsDevice.Indices = roadIb;
         }

@@ -300,18 +300,10 @@ namespace NormalMappingEffect
                 ScreenManager.GraphicsDevice.Textures[i] = null;
                 ScreenManager.GraphicsDevice.SamplerStates[i] = SamplerState.PointClamp;
             }
-            for (int i = 0; i < 4; i++)
-            {
-                ScreenManager.GraphicsDevice.VertexSamplerStates[i] = SamplerState.PointClamp;
-            }
 
             for (int i = 0; i < 16; i++)
             {
                 ScreenManager.GraphicsDevice.SamplerStates[i] = SamplerState.LinearWrap;
-            }
-            for (int i = 0; i < 4; i++)
-            {
-                ScreenManager.GraphicsDevice.VertexSamplerStates[i] = SamplerState.LinearWrap;
             }
 
             ScreenManager.GraphicsDevice.BlendState = BlendState.Opaque;

@@ -5,7 +5,7 @@ using System.IO.IsolatedStorage;
 using HexyTrench;
 using System.Xml.Linq;
 using System.Xml.Serialization;
-using Philssupermusicplayer;
+using Quadetix;
 using Color = Microsoft.Xna.Framework.Color;
 using Keys = Microsoft.Xna.Framework.Input.Keys;
 namespace NormalMappingEffect

@@ -15,7 +15,6 @@ namespace NormalMappingEffect
 {
     public partial class poolscreen : GameScreen
     {  
-        BlendState depthbufferstate;
 
         /// <summary>
         /// Builds every resource the screen uses, then racks the balls and starts ambience. Order

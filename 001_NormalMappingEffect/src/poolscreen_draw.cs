@@ -5,14 +5,13 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.GamerServices;
-using OblarelTrench;
-using Microsoft.Xna.Framework.Avatar;
+using HexyTrench;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 namespace NormalMappingEffect
 {
-    public partial class poolscreen : OblarelTrench.GameScreen
+    public partial class poolscreen : GameScreen
     {
         /// <summary>
         /// Draws one frame in a fixed order. Reflection cube maps are rendered first, then the
@@ -250,17 +249,9 @@ namespace NormalMappingEffect
                         ScreenManager.GraphicsDevice.Textures[f] = null;
                         ScreenManager.GraphicsDevice.SamplerStates[f] = SamplerState.PointClamp;
                     }
-                    for (int f = 0; f < 4; ++f)
-                    {
-                        ScreenManager.GraphicsDevice.VertexSamplerStates[f] = SamplerState.PointClamp;
-                    }
                     for (int f = 0; f < 16; ++f)
                     {
                         ScreenManager.GraphicsDevice.SamplerStates[f] =SamplerState.LinearWrap;
-                    }
-                    for (int f = 0; f < 4; ++f)
-                    {
-                        ScreenManager.GraphicsDevice.VertexSamplerStates[f] =SamplerState.LinearWrap;
                     }
                     DrawAvatarShadows(view, projection, gameTime);
 
@@ -314,7 +305,6 @@ namespace NormalMappingEffect
                     for (int f = 0; f < 4; ++f)
                     {
                         ScreenManager.GraphicsDevice.Textures[f] = null;
-                        ScreenManager.GraphicsDevice.VertexSamplerStates[f] = SamplerState.PointClamp;
                     }
                     for (int f = 0; f < 16; ++f)
                     {
@@ -324,7 +314,6 @@ namespace NormalMappingEffect
                     for (int f = 0; f < 4; ++f)
                     {
                         ScreenManager.GraphicsDevice.Textures[f] = null;
-                        ScreenManager.GraphicsDevice.VertexSamplerStates[f] = SamplerState.LinearWrap;
                     }
                     ScreenManager.GraphicsDevice.SamplerStates[0] = SamplerState.PointClamp;
                     ScreenManager.GraphicsDevice.SamplerStates[1] = SamplerState.PointClamp;
@@ -659,10 +648,6 @@ namespace NormalMappingEffect
                     {
                         ScreenManager.GraphicsDevice.Textures[f] = null;
                         ScreenManager.GraphicsDevice.SamplerStates[f] = SamplerState.LinearWrap;
-                    }
-                    for (int f = 0; f < 4; ++f)
-                    {
-                        ScreenManager.GraphicsDevice.VertexSamplerStates[f] = SamplerState.LinearWrap;
                     }
                     if (!swappingavatars)
                     {

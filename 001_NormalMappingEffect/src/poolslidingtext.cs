@@ -8,7 +8,8 @@ using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 
-using poolscreen = NormalMappingEffect.screens.poolgameplayscreen;
+using poolscreen = NormalMappingEffect.poolscreen;
+using HexyTrench;
 
 namespace NormalMappingEffect
 {

@@ -11,7 +11,7 @@ using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 
-using poolscreen = NormalMappingEffect.screens.poolgameplayscreen;
+using poolscreen = NormalMappingEffect.poolscreen;
 namespace NormalMappingEffect.poolocttreee
 {
 /// <summary>
@@ -29,7 +29,7 @@ public class poolOctreeLeaf
     /// </summary>
     private const int maxobj = 8;
 
-    private System.Collections.Generic.List<NormalMappingEffect.screens.poolgameplayscreen.colissionface> containedObjects;
+    private System.Collections.Generic.List<poolscreen.colissionface> containedObjects;
     public int mybranchdepth;
     private List<poolOctreeLeaf> childLeaves;
     private BoundingBox containerBox;
@@ -167,7 +167,7 @@ public class poolOctreeLeaf
     /// <summary>
     /// A null screen skips drawing but still walks every child.
     /// </summary>
-    public void Drawboundingbox(NormalMappingEffect.screens.poolgameplayscreen myscreen)
+    public void Drawboundingbox(poolscreen myscreen)
     {
         if (myscreen != null)
         {

@@ -11,9 +11,6 @@ using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.GamerServices;
 using HexyTrench;
-using Myo;
-using Myo.Interop;
-using WMPLib;
 #endregion
 
 namespace NormalMappingEffect.screens

@@ -11,10 +11,6 @@ using Microsoft.Xna.Framework.Storage;
 using NormalMappingEffect;
 using ExtreameJigsawMadness;
 using HexyTrench;
-using HexyTrench.Screens;
-using HexyTrench.Gameplay;
-using NormalMappingEffect.sessions;
-using HexyTrench.sessions.networkstandard;
 
 namespace NormalMappingEffect.screens
 {
@@ -140,6 +136,7 @@ namespace NormalMappingEffect.screens
             poolliveselectscreen thisscreen2 = new poolliveselectscreen();
             thisscreen2.menupauser = menupauser;
             thisscreen2.sessionType = NetworkSessionType.SystemLink;
+            thisscreen2.createcompleted = CreateSessionOperationCompleted;
             sessionType = NetworkSessionType.SystemLink;
             thisscreen2.onlyrealplayer = true;
             ScreenManager.AddScreen(thisscreen2);
@@ -513,6 +510,7 @@ namespace NormalMappingEffect.screens
                 thisscreen2.sessionType = sessionType;
                 thisscreen2.onlyrealplayer = true;
                 thisscreen2.menupauser = menupauser;
+                thisscreen2.createcompleted = CreateSessionOperationCompleted;
                 ScreenManager.AddScreen(thisscreen2);
             }
             catch (Exception exception)

@@ -73,7 +73,7 @@ namespace NormalMappingEffect.screens
 
             textPosition.Y += 210;
             textPosition.X -= 73;
-            spriteBatch.DrawString(font, Resources.readingdata, textPosition + shadowoffset, new Color(0, 0, 0, TransitionAlpha), 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(font, Resources.readingdata, textPosition + shadowoffset, new Color(0, 0, 0, (int)TransitionAlpha), 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0f);
             spriteBatch.DrawString(font, Resources.readingdata, textPosition, textcolour, 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0f);
             spriteBatch.End();
         }

@@ -1,9 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using HexyTrench.CoolComponents.ParticleComponents;
-using HexyTrench.CoolMenu.Screens;
-using HexyTrench.Screens;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
@@ -11,7 +8,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Net;
-using Philssupermusicplayer;
+using Quadetix;
 using HexyTrench;
 
 namespace NormalMappingEffect.screens
@@ -1172,7 +1169,7 @@ namespace NormalMappingEffect.screens
                                     // Records which pad accepted or cancelled, so that later calls
                                     // such as the marketplace launch act for that player.
                                     Program.currentplayerindex = playerIndex;
-                                    OnSelectEntry(selectedEntry);
+                                    OnSelectEntry(selectedEntry, playerIndex);
                                     return;
                                 }
                                 else if (input.IsMenuCancel(playerIndex))

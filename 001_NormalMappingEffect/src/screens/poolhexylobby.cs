@@ -8,8 +8,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using System;
-using ExtreameJigsawMadness.controls.HexyTrench;
-using ExtreameJigsawMadness.screens;
 using ExtreameJigsawMadness.jigscreens;
 using Microsoft.Xna.Framework.Storage;
 using System.IO;

@@ -14,7 +14,7 @@ using System.Xml.Serialization;
 using NormalMappingEffect;
 
 using HexyTrench;
-using Philssupermusicplayer;
+using Quadetix;
 #endregion
 
 
@@ -570,7 +570,7 @@ namespace NormalMappingEffect.screens
 
         public override void showhelpscreen()
         {
-            poolbigpopup mypopup = new poolbigpopup(Program.poollobbyhelp, false);
+            poolbigpopup mypopup = new poolbigpopup(poolResource.poollobbyhelp, false, "Help");
             mypopup.showbuttions = false;
             mypopup.Accepted += helpover;
             mypopup.Cancelled += helpover;

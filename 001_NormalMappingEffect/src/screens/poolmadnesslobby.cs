@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Net;
 using HexyTrench;
 using ExtreameJigsawMadness;
 using ExtreameJigsawMadness.jigscreens;
-using ExtreameJigsawMadness.utils;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework.Storage;
 using System.IO;

@@ -1,7 +1,6 @@
 #region using
 
 using HexyTrench;
-using ExtreameJigsawMadness.controls;
 using NormalMappingEffect.screens;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;

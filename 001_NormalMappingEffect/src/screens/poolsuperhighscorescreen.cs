@@ -2,14 +2,13 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using HexyTrench;
-using HexyTrench.include.screens;
 using Microsoft.Xna.Framework.Content;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.GamerServices;
-using Philssupermusicplayer;
+using Quadetix;
 
 namespace NormalMappingEffect.screens
 {
