@@ -116,7 +116,7 @@ namespace HexyTrench
             get { return controllingPlayer; }
             set { controllingPlayer = value; }
         }
-        PlayerIndex? controllingPlayer;
+        protected PlayerIndex? controllingPlayer;
 
         #endregion
 

@@ -188,7 +188,7 @@ namespace HexyTrench
             }
 
             StorageDevice device = Program.currentgameinfostorage.singleplayerstorage;
-            if (gotstoragedavice && (device == null || !device.IsConnected))
+            if (gotstoragedavice && GameSaveRequested && (device == null || !device.IsConnected))
             {
                 // The device went away: forget it and ask again.
                 Program.currentgameinfostorage.singleplayerstorage = null;
@@ -203,12 +203,13 @@ namespace HexyTrench
                 return;
             }
 
-            if (!GameSaveRequested && !gotstoragedavice)
+            if (!GameSaveRequested)
             {
                 if (!Guide.IsVisible)
                 {
                     GameSaveRequested = true;
                     guidefinished = false;
+                    gotstoragedavice = false;
                     storageresult = StorageDevice.BeginShowSelector(getstorageplayer(), null, null);
                 }
                 return;

@@ -133,6 +133,7 @@ namespace HexyTrench
 
         void ConfirmLeaveSessionMessageBoxAccepted(object sender, EventArgs e)
         {
+            NetworkSessionComponent.quitSession(ScreenManager);
             networkSession.Dispose();
             networkSession = null;
             ScreenManager.loadmainmenu(true, null);

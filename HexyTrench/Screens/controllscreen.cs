@@ -22,7 +22,7 @@ namespace HexyTrench
         public string tip = "";
         public int numberofpages;
 
-        int currentpage;
+        public int currentpage;
 
         public controllscreen()
         {
