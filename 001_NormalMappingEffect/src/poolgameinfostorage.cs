@@ -46,8 +46,8 @@ namespace NormalMappingEffect
             public bool localplayer;
         }
         /// <summary>
-        /// Two teams of up to four players each, indexed [team, slot].
+        /// Two teams of up to five players each (the keyboard and four pads), indexed [team, slot].
         /// </summary>
-        public poolteamplayer[,] teamsplayers=new poolteamplayer[2,4];
+        public poolteamplayer[,] teamsplayers=new poolteamplayer[2,5];
     }
 }

@@ -479,7 +479,7 @@ namespace NormalMappingEffect
  
                 // In foulmode.None, the checks below end by capping shots at 1 and clearing ball
                 // in hand.
-                if ((currentfoulmode == foulmode.None) && fouled == true)//if you potted the wrong ball and do not have those rules, then you get ball in hand.
+                if ((currentfoulmode == foulmode.Ballinhand) && fouled == true)//if you potted the wrong ball and do not have those rules, then you get ball in hand.
                 {
                     gotballinhand = true;
                 }

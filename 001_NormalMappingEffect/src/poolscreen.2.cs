@@ -724,7 +724,8 @@ namespace NormalMappingEffect
             colorRT = new RenderTarget2D((base.ScreenManager).GraphicsDevice,
                                                 width,
                                                 height,
-                                                false, format, pp.DepthStencilFormat, 8,
+                                                // No multisampling: MonoGame 3.8.3 DesktopGL reads a multisampled target back black (MonoGame issue 8065).
+                                                false, format, pp.DepthStencilFormat, 0,
                                                 RenderTargetUsage.DiscardContents);
             depthRT = new RenderTarget2D((base.ScreenManager).GraphicsDevice,
                                                 (base.ScreenManager).GraphicsDevice.PresentationParameters.BackBufferWidth,

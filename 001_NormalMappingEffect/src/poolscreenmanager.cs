@@ -60,6 +60,8 @@ namespace NormalMappingEffect
             save.stopmusic = NormalMappingEffectGame.stopmusic;
             save.raisehold =NormalMappingEffectGame.alwaysraiseholder;
             string filename = @"gamesettings\gamesettings.xml";
+            if (!storagecontainer.DirectoryExists("gamesettings"))
+                storagecontainer.CreateDirectory("gamesettings");
             // FileMode.Create replaces any earlier settings file.
             Stream stream = storagecontainer.OpenFile(filename, FileMode.Create);
             XmlSerializer serializer = new XmlSerializer(typeof(poolgamesettingsave));

@@ -93,12 +93,14 @@ namespace ContentGen
                 case "glasses":
                 case "glasseswindow":
                 case "winebottles":
-                    { var m = M(name, Effects.Scene(null, "0.6, 0.75, 0.85")); m.Box(V(-5, 0, -5), V(5, 10, 5)); list.Add(m); break; }
+                    { var m = M(name, Effects.Scene(null, "0.6, 0.75, 0.85")); m.Box(V(-5, -79, -5), V(5, -69, 5)); list.Add(m); break; }
                 case "booth1":
                 case "ceiling":
                 case "fan":
-                    { var m = M(name, Effects.Scene(null, "0.45, 0.35, 0.3")); m.Box(V(-20, 0, -20), V(20, 20, 20)); list.Add(m); break; }
-                case "woodfloor": { var m = M(name, Effects.Scene(null, "0.4, 0.28, 0.16")); m.Box(V(-500, -1, -500), V(500, 0, 500)); list.Add(m); break; }
+                    { var m = M(name, Effects.Scene(null, "0.45, 0.35, 0.3")); m.Box(V(-20, -79, -20), V(20, -60, 20)); list.Add(m); break; }
+                // The room is drawn through pubbackgroundmatrix (RotY 90, T(8, 43.6, 7), Scale 1.7): model y -79 is world y about -60,
+                // so the floor and these stand-ins sit under the table (bed at 10.8) instead of over it.
+                case "woodfloor": { var m = M(name, Effects.Scene(null, "0.4, 0.28, 0.16")); m.Box(V(-500, -80, -500), V(500, -79, 500)); list.Add(m); break; }
                 case "poolskysphere": { var m = M(name); m.Sphere(1000, 12, 8, true); list.Add(m); break; }
                 case "3dmodels/3djigsaw": { var m = M("piece"); m.Box(V(-5, -5, -1), V(5, 5, 1)); list.Add(m); break; }
                 default: { var m = M(name); m.Box(V(-5, 0, -5), V(5, 10, 5)); list.Add(m); break; } // BasicEffect: outline, arrow, clockhand, satdownpersonguide, arcademachinescreen
