@@ -191,7 +191,7 @@ namespace ExtreameJigsawMadness.jigscreens
                     Color[] cutdata = new Color[((int)tessarravSize + ((int)normaltopcut * 2)) * ((int)tessarravSize + ((int)normaltopcut * 2))];
 
 
-                    newboard[yLoop,xLoop].mainsquarreupperleftpos = new Vector2(tesseravwidth * yLoop, tesseravwidth * xLoop);
+                    newboard[yLoop,xLoop].mainsquarreupperleftpos = new Vector2(tesseravwidth * xLoop, tesseravwidth * yLoop);
 
 
                   

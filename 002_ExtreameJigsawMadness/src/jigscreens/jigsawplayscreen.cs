@@ -627,7 +627,7 @@ namespace ExtreameJigsawMadness.jigscreens
     		
 			if(movingloadingscreen == true) {
 				
-			if(loadingslideon == false) {
+			if(loadingslideon == true) {
 				// The lerp fraction goes from 0 to 1 as the timer reaches loadingslideontimermax.
 				// The timer only advances by ElapsedGameTime.Milliseconds, so a frame of one
 				// second or longer adds no time.
@@ -639,7 +639,7 @@ namespace ExtreameJigsawMadness.jigscreens
 					loadingslideontimer+=(float)gametime.ElapsedGameTime.Milliseconds/1000f;
 				} else {
 					movingloadingscreen = false;
-					loadingslideon = true;
+					loadingslideon = false;
 					startadding = true;
 					// The timer is reset so the slide-out starts from zero on the next move.
 					loadingslideontimer = 0;
@@ -666,10 +666,9 @@ namespace ExtreameJigsawMadness.jigscreens
 			spritebatch.Begin();
 			
 			
-			// The slide-out sets loadingslideon to true, so alpha rises with the timer. Alpha
-			// falls only during the slide-in. While the box is resting, the timer is 0 and the
-			// panels draw at full alpha when loadingslideon is false, or fully transparent when it
-			// is true.
+			// Alpha rises with the timer during the slide-in and falls during the slide-out. While
+			// the box is resting, the timer is 0 and loadingslideon is false, so the panels draw at
+			// full alpha.
 			float hudalphaamount = loadingslideontimer/loadingslideontimermax;
 			if(loadingslideon == false) {
 				hudalphaamount =1-(loadingslideontimer/loadingslideontimermax); 
