@@ -1,3 +1,4 @@
+// Stands in for the Hexy demo game as the pool reaches it: the engine's tutorialscreen stand-in.
 using Microsoft.Xna.Framework.Net;
 using HexyTrench;
 
