@@ -54,6 +54,7 @@ namespace GameTests
             Harness.RunUntil(game, () => game.screenManager.GetScreens().Last() == ps && Get<float>(ps, "covreedtimer") > 0.5f && !Get<bool>(ps, "drawlongintropass"), 900, "versus intro");
             ps.HandleInput(Harness.Pad(Buttons.A));
             Harness.RunUntil(game, () => Get<bool>(ps, "gamestarted") && Get<bool>(ps, "placingwhite"), 600, "break");
+            Set(ps, "playerturn", 0); // player one breaks: a computer that drew the break must not start its shot
             if (Get<bool>(ps, "drawcontroilscreen")) // the trial's controls help at the first break: A closes it
             {
                 ps.HandleInput(Harness.Pad(Buttons.A));
