@@ -22,6 +22,17 @@ namespace GameTests
             Environment.SetEnvironmentVariable("XNA_STORAGE_ROOT", dir);
         }
 
+        /// <summary>
+        /// Makes the game as the program does, stepping one Update of TargetElapsedTime a frame: RunOneFrame
+        /// would otherwise catch up with the wall clock, and a loaded machine would run more game time a frame.
+        /// </summary>
+        public static T New<T>() where T : Game, new()
+        {
+            T game = new T();
+            game.MaxElapsedTime = game.TargetElapsedTime;
+            return game;
+        }
+
         /// <summary>Steps the game one frame at a time until the condition holds; fails after maxFrames.</summary>
         public static void RunUntil(Game game, Func<bool> done, int maxFrames = 600, string what = "condition")
         {

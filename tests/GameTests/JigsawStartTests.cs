@@ -13,7 +13,7 @@ namespace GameTests
         public void StartShowsSplashThenMainMenu()
         {
             Harness.UseTempStorage();
-            using (jigProgram game = new jigProgram())
+            using (jigProgram game = Harness.New<jigProgram>())
             {
                 Harness.RunUntil(game, () => Harness.Top<openingsplashscreen>(game.screenManager) != null, 60, "splash");
                 Harness.Top<openingsplashscreen>(game.screenManager).HandleInput(Harness.Keys(Keys.Enter));

@@ -19,7 +19,7 @@ namespace GameTests
         public static jigProgram Start()
         {
             Harness.UseTempStorage();
-            jigProgram game = new jigProgram();
+            jigProgram game = Harness.New<jigProgram>();
             Harness.RunUntil(game, () => Harness.Top<openingsplashscreen>(game.screenManager) != null, 60, "splash");
             Harness.Top<openingsplashscreen>(game.screenManager).HandleInput(Harness.Keys(Keys.Enter));
             Ready(game);

@@ -85,7 +85,7 @@ namespace GameTests
         public void SystemLinkShotMovesBallsAndPotAndEndTurnReachTheOtherSide()
         {
             Harness.UseTempStorage();
-            using (game = new NormalMappingEffectGame())
+            using (game = Harness.New<NormalMappingEffectGame>())
             {
                 ScreenManager sm = game.screenManager;
                 Until(() => Harness.Top<poolopeningsplashscreen>(sm) != null, 60, "pool splash");
@@ -177,7 +177,7 @@ namespace GameTests
             Guide.SimulateTrialMode = false;
             try
             {
-                using (game = new NormalMappingEffectGame())
+                using (game = Harness.New<NormalMappingEffectGame>())
                 {
                     ScreenManager sm = game.screenManager;
                     Until(() => Harness.Top<poolopeningsplashscreen>(sm) != null, 60, "pool splash");

@@ -18,7 +18,7 @@ namespace GameTests
         {
             if (newstorage) Harness.UseTempStorage();
             Program.currentgameinfostorage = null; // as at a fresh start: the last test's game left its match here
-            NormalMappingEffectGame game = new NormalMappingEffectGame();
+            NormalMappingEffectGame game = Harness.New<NormalMappingEffectGame>();
             Harness.RunUntil(game, () => Harness.Top<poolopeningsplashscreen>(game.screenManager) != null, 60, "pool splash");
             Harness.Top<poolopeningsplashscreen>(game.screenManager).HandleInput(Harness.Keys(Keys.Enter));
             Active<poolmainmenu>(game, 900, m => m.everythingloaded);
@@ -51,7 +51,7 @@ namespace GameTests
             options.HandleInput(Harness.Pad(Buttons.DPadUp));
             options.HandleInput(Harness.Pad(Buttons.A));
             poolscreen ps = NormalMappingEffectGame.currentpoolscreen;
-            Harness.RunUntil(game, () => game.screenManager.GetScreens().Last() == ps && Get<float>(ps, "covreedtimer") > 0.5f && !Get<bool>(ps, "drawlongintropass"), 900, "versus intro");
+            Harness.RunUntil(game, () => game.screenManager.GetScreens().Last() == ps && Get<float>(ps, "covreedtimer") > 0.5f && !Get<bool>(ps, "drawlongintropass"), 1200, "versus intro"); // about 940 Updates
             ps.HandleInput(Harness.Pad(Buttons.A));
             Harness.RunUntil(game, () => Get<bool>(ps, "gamestarted") && Get<bool>(ps, "placingwhite"), 600, "break");
             Set(ps, "playerturn", 0); // player one breaks: a computer that drew the break must not start its shot
@@ -91,12 +91,14 @@ namespace GameTests
 
         public static Vector3 At(float x, float z) => new Vector3(x, 15.702782f, z);
 
-        /// <summary>Player one places the cue ball with A, aims along (dx, dz), holds A at the power and releases; runs until the balls stop.</summary>
+        /// <summary>Player one places the cue ball with A, aims along (dx, dz), waits until a shot is allowed, holds A at the power and releases; runs until the balls stop.</summary>
         public static void Shoot(NormalMappingEffectGame game, poolscreen ps, float dx, float dz, float power)
         {
             if (Get<bool>(ps, "placingwhite")) { ps.HandleInput(Harness.Pad(Buttons.A)); game.RunOneFrame(); }
             Set(ps, "cuerotation", (float)Math.Atan2(dx, dz));
-            game.RunOneFrame();
+            // A builds power only once the balls rest and the cue ball is placed (poolscreen.14.cs)
+            Harness.RunUntil(game, () => !ps.ballsmoving && !ps.placingwhite && Get<bool>(ps, "finishedplacingwhite")
+                && Get<float>(ps, "twoballsmenufade") <= 0 && Get<float>(ps, "ballinhandfade") <= 0, 600, "ready to shoot");
             ps.HandleInput(Harness.Pad(Buttons.A));
             Assert.True(Player(ps, 0).holdinga);
             Player(ps, 0).poweramount = power;

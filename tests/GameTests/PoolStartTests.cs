@@ -13,7 +13,7 @@ namespace GameTests
         public void StartShowsPoolSplashThenMainMenuOverTheRack()
         {
             Harness.UseTempStorage();
-            using (NormalMappingEffectGame game = new NormalMappingEffectGame())
+            using (NormalMappingEffectGame game = Harness.New<NormalMappingEffectGame>())
             {
                 Harness.RunUntil(game, () => Harness.Top<poolopeningsplashscreen>(game.screenManager) != null, 60, "pool splash");
                 Harness.Top<poolopeningsplashscreen>(game.screenManager).HandleInput(Harness.Keys(Keys.Enter));
