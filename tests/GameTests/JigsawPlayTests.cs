@@ -9,6 +9,8 @@ using ExtreameJigsawMadness.pieces;
 using HexyTrench;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using NormalMappingEffect;
+using NormalMappingEffect.screens;
 using Xunit;
 
 namespace GameTests
@@ -24,7 +26,7 @@ namespace GameTests
         public void MadnessRoundIsWonByJoiningEveryPiece()
         {
             Harness.UseTempStorage();
-            using (jigProgram game = new jigProgram())
+            using (jigProgram game = Harness.New<jigProgram>())
             using (Pad pad = new Pad(game))
             {
                 jigsawplayscreen play = pad.StartMadness();
@@ -42,7 +44,7 @@ namespace GameTests
                 Assert.True(score >= 100 * (play.currentboard.Length - 1) && score % 100 == 0, "score " + score);
                 Assert.True(play.highestcombo > 1);
 
-                pad.Until(() => Field<bool>(play, "addedlevel"), 10, "results");
+                pad.Until(() => Field<bool>(play, "addedlevel"), 600, "results");
                 int stars = Field<int>(play, "starsearned");
                 Assert.InRange(stars, 1, 4);
                 float timeleft = Field<float>(play, "timeleft");
@@ -53,11 +55,11 @@ namespace GameTests
                 Assert.Equal(score * 1.25f, Field<float>(play, "totalscore"));
 
                 // the results panel, then A: "Building Next Puzzle", then A: the next puzzle, a level up
-                pad.Until(() => Field<bool>(play, "canskipgameoverscreen"), 30, "results counted");
+                pad.Until(() => Field<bool>(play, "canskipgameoverscreen"), 1800, "results counted");
                 pad.Tap(Pad.A);
-                pad.Until(() => Field<bool>(play, "nextpuzzleready"), 60, "next puzzle built");
+                pad.Until(() => Field<bool>(play, "nextpuzzleready"), 3600, "next puzzle built");
                 pad.Tap(Pad.A);
-                pad.Until(() => !play.gameover, 10, "next puzzle");
+                pad.Until(() => !play.gameover, 600, "next puzzle");
                 Assert.Equal(1, Field<int>(play, "currentlevel"));
                 Assert.Equal(4, play.currentboard.GetLength(1));
                 Assert.True(play.peicecolections.Count > 1);
@@ -68,7 +70,7 @@ namespace GameTests
         public void MadnessRunEndsWithTheHighScoreSavedAndReadBack()
         {
             Harness.UseTempStorage();
-            using (jigProgram game = new jigProgram())
+            using (jigProgram game = Harness.New<jigProgram>())
             using (Pad pad = new Pad(game))
             {
                 jigsawplayscreen play = pad.StartMadness();
@@ -78,16 +80,16 @@ namespace GameTests
                 play.lives = 1;
                 SetField(play, "totalscore", 1200000f);
                 SetField(play, "timeleft", 0.5f);
-                pad.Until(() => play.gameover, 10, "time out");
+                pad.Until(() => play.gameover, 600, "time out");
                 Assert.False(Field<bool>(play, "playerwon"));
-                pad.Until(() => Field<bool>(play, "addedlevel"), 10, "results");
+                pad.Until(() => Field<bool>(play, "addedlevel"), 600, "results");
                 Assert.Equal(0, play.lives);
 
                 // results, then A: the final panel, then A: the scores are saved and shown
-                pad.Until(() => Field<bool>(play, "canskipgameoverscreen"), 60, "results counted");
+                pad.Until(() => Field<bool>(play, "canskipgameoverscreen"), 3600, "results counted");
                 Assert.True(Field<bool>(play, "gotonscoreboard"));
                 pad.Tap(Pad.A);
-                pad.Until(() => Field<bool>(play, "drawloadingscreen") && !Field<bool>(play, "movingloadingscreen"), 10, "final panel");
+                pad.Until(() => Field<bool>(play, "drawloadingscreen") && !Field<bool>(play, "movingloadingscreen"), 600, "final panel");
                 pad.Tap(Pad.A);
                 Jighighscorescreen scores = pad.WaitFor<Jighighscorescreen>();
                 Assert.True(scores.highlightscore);
@@ -96,14 +98,54 @@ namespace GameTests
 
             // a new start reads the table back from storage
             jigProgram.jigsavedhighscores = null;
-            using (jigProgram game = new jigProgram())
+            using (jigProgram game = Harness.New<jigProgram>())
             using (Pad pad = new Pad(game))
             {
                 pad.ToMainMenu();
-                pad.Until(() => jigProgram.jigsavedhighscores != null, 10, "saved scores read");
+                pad.Until(() => jigProgram.jigsavedhighscores != null, 600, "saved scores read");
                 Assert.Equal("Player1", jigProgram.jigsavedhighscores.singleplayerscoresnames[6]);
                 Assert.Equal(1200000f, jigProgram.jigsavedhighscores.singleplayerscoresnumbers[6]);
                 Assert.Equal(10, jigProgram.jigsavedhighscores.singleplayerscoresnumbers.Count);
+            }
+        }
+
+        [Fact]
+        public void PoolMenuMadnessRunShowsItsResultsAndTheSavedScoreUnderThePoolHighScores()
+        {
+            Harness.UseTempStorage();
+            HexyTrench.Program.currentgameinfostorage = null;
+            jigProgram.jigsavedhighscores = null;
+            using (NormalMappingEffectGame game = Harness.New<NormalMappingEffectGame>())
+            using (Pad pad = new Pad(game))
+            {
+                pad.Until(() => pad.Top<openingsplashscreen>() != null, 1200, "splash");
+                pad.Tap(Pad.A);
+                poolmainmenu menu = pad.WaitFor<poolmainmenu>();
+                pad.Until(() => menu.everythingloaded && jigProgram.jigsavedhighscores != null, 600, "saved scores read");
+                for (int i = 0; i < 6; i++) // Quick Play, Tourney, Single Player, Multiplayer, Buy (the trial's), Hexy Trench
+                    pad.Tap(Pad.DPadDown);
+                pad.Tap(Pad.A);
+                jigsawplayscreen play = pad.Lobby();
+                pad.Go(play);
+                // the last life runs out, with a run worth seventh place on the table
+                play.lives = 1;
+                SetField(play, "totalscore", 1200000f);
+                SetField(play, "timeleft", 0.5f);
+                pad.Until(() => Field<bool>(play, "canskipgameoverscreen"), 3600, "results counted");
+                pad.Tap(Pad.A);
+                pad.Until(() => Field<bool>(play, "drawloadingscreen") && !Field<bool>(play, "movingloadingscreen"), 600, "final panel");
+                pad.Tap(Pad.A);
+                pad.WaitFor<Jighighscorescreen>();
+            }
+            // a new start of the pool program: its High Scores show the saved table
+            using (NormalMappingEffectGame game = Pool.Menu(false))
+            {
+                poolmainmenu menu = Pool.Active<poolmainmenu>(game);
+                for (int i = 0; i < 8; i++) menu.HandleInput(Harness.Pad(Microsoft.Xna.Framework.Input.Buttons.DPadDown));
+                menu.HandleInput(Harness.Pad(Microsoft.Xna.Framework.Input.Buttons.A));
+                poolsuperhighscorescreen scores = Pool.Active<poolsuperhighscorescreen>(game);
+                Assert.Equal("Player1", scores.currentsavedgame.singleplayerscoresnames[6]);
+                Assert.Equal(1200000f, scores.currentsavedgame.singleplayerscoresnumbers[6]);
             }
         }
 
@@ -114,7 +156,7 @@ namespace GameTests
             Guide.SimulateTrialMode = false;
             try
             {
-                using (jigProgram game = new jigProgram())
+                using (jigProgram game = Harness.New<jigProgram>())
                 using (Pad pad = new Pad(game))
                 {
                     pad.ToMainMenu();
@@ -127,7 +169,7 @@ namespace GameTests
                     pad.WaitFor<MessageBoxScreen>();
                     pad.Tap(Pad.A);
                     puzzleselectscreen select = pad.WaitFor<puzzleselectscreen>();
-                    pad.Until(() => Field<bool>(select, "gottextures"), 30, "thumbnails");
+                    pad.Until(() => Field<bool>(select, "gottextures"), 1800, "thumbnails");
                     // the second picture; the cut count row: 4, then back to 3
                     pad.Tap(Pad.DPadRight);
                     pad.Tap(Pad.DPadDown);
@@ -142,7 +184,7 @@ namespace GameTests
                     pad.WaitFor<MessageBoxScreen>();
                     pad.Tap(Pad.A);
 
-                    jigsawplayscreen play = pad.WaitFor<jigsawplayscreen>(60);
+                    jigsawplayscreen play = pad.WaitFor<jigsawplayscreen>(3600);
                     Assert.True(Field<bool>(play, "classicmode"));
                     Assert.Equal(3, play.currentboard.GetLength(1));
                     pad.Assemble(play);
@@ -151,16 +193,16 @@ namespace GameTests
                     Assert.Single(play.peicecolections);
 
                     // "Puzzle Complete!!", then A: pick the next one, "Ready?", and it starts
-                    pad.Until(() => Field<bool>(play, "showgameoverscreen"), 60, "puzzle complete");
+                    pad.Until(() => Field<bool>(play, "showgameoverscreen"), 3600, "puzzle complete");
                     pad.Tap(Pad.A);
                     select = pad.WaitFor<puzzleselectscreen>();
-                    pad.Until(() => Field<bool>(select, "gottextures"), 30, "thumbnails");
+                    pad.Until(() => Field<bool>(select, "gottextures"), 1800, "thumbnails");
                     pad.Tap(Pad.A);
-                    pad.Until(() => pad.Top<MessageBoxScreen>() != null && pad.Top<MessageBoxScreen>().message.StartsWith("Ready?"), 10, "Ready?");
+                    pad.Until(() => pad.Top<MessageBoxScreen>() != null && pad.Top<MessageBoxScreen>().message.StartsWith("Ready?"), 600, "Ready?");
                     pad.Tap(Pad.A);
-                    pad.Until(() => Field<bool>(play, "nextpuzzleready") && Field<bool>(play, "drawloadingscreen"), 60, "next puzzle built");
+                    pad.Until(() => Field<bool>(play, "nextpuzzleready") && Field<bool>(play, "drawloadingscreen"), 3600, "next puzzle built");
                     pad.Tap(Pad.A);
-                    pad.Until(() => !play.gameover, 10, "next puzzle");
+                    pad.Until(() => !play.gameover, 600, "next puzzle");
                     Assert.True(play.peicecolections.Count > 1);
                 }
             }
@@ -174,11 +216,12 @@ namespace GameTests
         public void StartPausesAndQuitGoesToTheMainMenu()
         {
             Harness.UseTempStorage();
-            using (jigProgram game = new jigProgram())
+            using (jigProgram game = Harness.New<jigProgram>())
             using (Pad pad = new Pad(game))
             {
                 jigsawplayscreen play = pad.StartMadness();
                 pad.Go(play);
+                pad.Until(() => Field<bool>(play, "startready"), 60, "pause allowed");
                 pad.Tap(Pad.Start);
                 jigpausescreen pause = pad.WaitFor<jigpausescreen>();
                 Assert.False(play.IsActive);
@@ -187,8 +230,8 @@ namespace GameTests
 
                 // Resume, then pause again and quit
                 pad.Tap(Pad.A);
-                pad.Until(() => play.IsActive, 10, "resumed");
-                pad.Step(20);
+                pad.Until(() => play.IsActive, 600, "resumed");
+                pad.Until(() => Field<bool>(play, "startready"), 60, "pause allowed again");
                 pad.Tap(Pad.Start);
                 pause = pad.WaitFor<jigpausescreen>();
                 for (int i = 0; i < entries.Length - 1; i++)
@@ -196,7 +239,7 @@ namespace GameTests
                 pad.Tap(Pad.A);
                 pad.WaitFor<MessageBoxScreen>();
                 pad.Tap(Pad.A);
-                pad.WaitFor<Jigmainmenu>(60);
+                pad.WaitFor<Jigmainmenu>(3600);
                 Assert.Null(pad.Top<jigsawplayscreen>());
             }
         }
@@ -241,7 +284,7 @@ namespace GameTests
             readonly MethodInfo uithread = typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
             readonly IntPtr joystick;
 
-            public Pad(jigProgram game)
+            public Pad(jigProgram game) // the pool's game too: it is a jigProgram
             {
                 this.game = game;
                 game.RunOneFrame();
@@ -283,12 +326,12 @@ namespace GameTests
                 }
             }
 
-            public void Until(Func<bool> done, float seconds, string what)
+            /// <summary>Steps until the condition holds; fails after the given frames (60 a second of game time).</summary>
+            public void Until(Func<bool> done, int frames, string what)
             {
-                DateTime end = DateTime.Now.AddSeconds(seconds);
-                while (!done())
+                for (int i = 0; !done(); i++)
                 {
-                    Assert.True(DateTime.Now < end, "not reached in " + seconds + " s: " + what);
+                    Assert.True(i < frames, "not reached after " + frames + " frames: " + what);
                     Step();
                 }
             }
@@ -317,16 +360,16 @@ namespace GameTests
                 return Screens.GetScreens().OfType<T>().LastOrDefault();
             }
 
-            public T WaitFor<T>(float seconds = 30) where T : GameScreen
+            public T WaitFor<T>(int frames = 1800) where T : GameScreen
             {
-                Until(() => Top<T>() != null && Top<T>().ScreenState == ScreenState.Active, seconds, typeof(T).Name);
+                Until(() => Top<T>() != null && Top<T>().ScreenState == ScreenState.Active, frames, typeof(T).Name);
                 return Top<T>();
             }
 
             /// <summary>Splash, then the main menu.</summary>
             public void ToMainMenu()
             {
-                Until(() => Top<openingsplashscreen>() != null, 20, "splash");
+                Until(() => Top<openingsplashscreen>() != null, 1200, "splash");
                 Tap(A);
                 WaitFor<Jigmainmenu>();
             }
@@ -340,7 +383,7 @@ namespace GameTests
                 Tap(Y);
                 WaitFor<MessageBoxScreen>();
                 Tap(A);
-                jigsawplayscreen play = WaitFor<jigsawplayscreen>(60);
+                jigsawplayscreen play = WaitFor<jigsawplayscreen>(3600);
                 return play;
             }
 
@@ -381,12 +424,12 @@ namespace GameTests
             /// <summary>3-2-1-Go, the pieces fly out; in the trial the controls overlay shows by itself and Y slides it away.</summary>
             public void Go(jigsawplayscreen play)
             {
-                Until(() => play.gamestarted && play.currentboard.Cast<jigsawpiece>().All(p => p.attargetlocation), 30, "pieces scattered");
+                Until(() => play.gamestarted && play.currentboard.Cast<jigsawpiece>().All(p => p.attargetlocation), 1800, "pieces scattered");
                 if (Guide.IsTrialMode)
                 {
-                    Until(() => Field<bool>(play, "drawcontroilscreen"), 10, "controls overlay");
+                    Until(() => Field<bool>(play, "drawcontroilscreen"), 600, "controls overlay");
                     Tap(Y);
-                    Until(() => !Field<bool>(play, "drawcontroilscreen"), 5, "controls overlay away");
+                    Until(() => !Field<bool>(play, "drawcontroilscreen"), 300, "controls overlay away");
                 }
             }
 
@@ -434,7 +477,7 @@ namespace GameTests
                             Step(2);
                             Trigger(RightTrigger, 0);
                             Step(1);
-                            Until(() => !group.rotate, 5, "turn");
+                            Until(() => !group.rotate, 300, "turn");
                         }
                         // where the piece goes, measured from where the top-left piece is once that is in place
                         Vector2 place = held == anchor || Vector2.Distance(anchor.myposition, anchor.myperfectposition) >= 20

@@ -61,7 +61,7 @@ namespace GameTests
 
                 Press(pause, Buttons.DPadDown, Buttons.A); // HUD: the mover takes the pause menu's place
                 Poolhudmoverscreen mover = Pool.Active<Poolhudmoverscreen>(game);
-                Assert.DoesNotContain(pause, game.screenManager.GetScreens());
+                Closed(game, pause);
                 float x = Program.hudedgex;
                 mover.hudxamount = x + 10;
                 Program.hudedgex = x + 10;
@@ -101,7 +101,7 @@ namespace GameTests
             using (NormalMappingEffectGame game = Pool.Menu())
             {
                 Assert.True(Guide.IsTrialMode);
-                poolscreen ps = Pool.Frame(game);
+                poolscreen ps = Pool.Frame(game, 1); // a tournament frame: the entry is open in the trial
                 Pool.Set(ps, "playerturn", 0);
                 poolball[] group = ps.balls.Cast<poolball>().Where(b => b.mytype == 0).Take(2).ToArray();
                 Pool.Arrange(ps, Pool.At(-100, -36), true, (group[0], Pool.At(-130, -66)), (group[1], Pool.At(-60, 0)));
@@ -140,7 +140,7 @@ namespace GameTests
 
         static void GameOverA(NormalMappingEffectGame game, poolscreen ps)
         {
-            Harness.RunUntil(game, () => Pool.Get<float>(ps, "covreedtimer") > 0.5f && Pool.Get<float>(ps, "gameoverfadetextwait") > 2, 600, "game over shown");
+            Harness.RunUntil(game, () => Pool.Get<float>(ps, "covreedtimer") > 0.5f && Pool.Get<float>(ps, "gameoverfadetextwait") > 2, 900, "game over shown"); // about 675 Updates
             Press(ps, Buttons.A);
         }
 
@@ -188,6 +188,25 @@ namespace GameTests
         }
 
         [Fact]
+        public void SinglePlayerAndMultiplayerOpenInTheTrialAndSystemLinkCreateReachesTheSessionLobby()
+        {
+            using (NormalMappingEffectGame game = Pool.Menu())
+            {
+                Assert.True(Guide.IsTrialMode);
+                Press(Pool.Active<poolmainmenu>(game), Buttons.DPadDown, Buttons.DPadDown, Buttons.A); // Single Player
+                poolsingleplayerlobby lobby = Pool.Active<poolsingleplayerlobby>(game);
+                Harness.RunUntil(game, () => lobby.bbuttontimer > 0.3f, 60, "lobby settled");
+                Press(lobby, Buttons.B);
+                Closed(game, lobby);
+                Press(Pool.Active<poolmainmenu>(game), Buttons.DPadDown, Buttons.A); // Multiplayer, the entry below
+                Press(Pool.Active<poolCreateOrFindSessionScreen>(game), Buttons.DPadDown, Buttons.DPadDown, Buttons.A); // System Link: Create
+                Press(Pool.Active<poolliveselectscreen>(game), Buttons.A); // Start Game
+                Pool.Active<poolliveLobbyScreen>(game);
+                ((Microsoft.Xna.Framework.Net.NetworkSession)game.Services.GetService(typeof(Microsoft.Xna.Framework.Net.NetworkSession))).Dispose();
+            }
+        }
+
+        [Fact]
         public void HighScoresAndCreditsOpenFromThePoolMenuAndPage()
         {
             using (NormalMappingEffectGame game = Pool.Menu())
@@ -197,7 +216,8 @@ namespace GameTests
                 for (int i = 0; i < high; i++) Press(menu, Buttons.DPadDown);
                 Press(menu, Buttons.A);
                 poolsuperhighscorescreen scores = Pool.Active<poolsuperhighscorescreen>(game);
-                Assert.Equal("-", scores.currentsavedgame.singleplayerscoresnames[0]);
+                Assert.Same(ExtreameJigsawMadness.jigProgram.jigsavedhighscores, scores.currentsavedgame); // the table saved on the device
+                Assert.Equal("Nomad Player 77", scores.currentsavedgame.singleplayerscoresnames[0]);
                 Press(scores, Buttons.DPadRight);
                 Assert.Equal(1, scores.currentpage);
                 game.RunOneFrame(); // the 2-4 player page draws

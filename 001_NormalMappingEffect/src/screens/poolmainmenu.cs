@@ -5,14 +5,17 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Net;
 using HexyTrench;
+using ExtreameJigsawMadness;
+using ExtreameJigsawMadness.jigscreens;
 using NormalMappingEffect.gruntassultstuff;
 
 namespace NormalMappingEffect.screens
 {
     /// <summary>
     /// The pool main menu, drawn over the computer-versus-computer rack. Every entry but the
-    /// credits needs a signed-in gamer; in trial mode the tournament, single player, multiplayer
-    /// and the other full games lead to the locked-feature box.
+    /// credits needs a signed-in gamer; in trial mode Hexy Trench and Grunt Assault lead to the
+    /// locked-feature box. Once storage is chosen the saved high-score table is read as the
+    /// jigsaw's menu reads it.
     /// </summary>
     public class poolmainmenu : MainMenuScreen
     {
@@ -85,17 +88,17 @@ namespace NormalMappingEffect.screens
         }
         public void tournyMenuEntrySelected(object sender, EventArgs e)
         {
-            if (!signedin() || !trialunlocked()) return;
+            if (!signedin()) return;
             ScreenManager.AddScreen(new pooltournylobby(null));
         }
         public void singleplayerMenuEntrySelected(object sender, EventArgs e)
         {
-            if (!signedin() || !trialunlocked()) return;
+            if (!signedin()) return;
             ScreenManager.AddScreen(new poolsingleplayerlobby(null));
         }
         public void multiplayerMenuEntrySelected(object sender, EventArgs e)
         {
-            if (!signedin() || !trialunlocked()) return;
+            if (!signedin()) return;
             poolCreateOrFindSessionScreen sessionscreen = new poolCreateOrFindSessionScreen(NetworkSessionType.PlayerMatch);
             sessionscreen.menupauser = menuplayer();
             ScreenManager.AddScreen(sessionscreen);
@@ -119,15 +122,16 @@ namespace NormalMappingEffect.screens
         {
             if (!signedin()) return;
             poolsuperhighscorescreen highscorescreen = new poolsuperhighscorescreen("");
-            highscorescreen.currentsavedgame = new gruntassultsavefile();
-            highscorescreen.currentsavedgame.singleplayerscoresnames = new List<string>();
-            highscorescreen.currentsavedgame.singleplayerscoresnumbers = new List<float>();
-            for (int i = 0; i < 10; i++)
-            {
-                highscorescreen.currentsavedgame.singleplayerscoresnames.Add("-");
-                highscorescreen.currentsavedgame.singleplayerscoresnumbers.Add(0);
-            }
+            highscorescreen.currentsavedgame = jigProgram.jigsavedhighscores;
             ScreenManager.AddScreen(highscorescreen);
+        }
+        public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
+        {
+            base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
+            if (gotstoragedavice)
+            {
+                Jigmainmenu.createnewjigmadnesssave();
+            }
         }
         public override void creditsMenuEntrySelected(object sender, EventArgs e)
         {

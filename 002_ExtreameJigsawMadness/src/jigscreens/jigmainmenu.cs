@@ -127,7 +127,7 @@ namespace ExtreameJigsawMadness.jigscreens
         /// when none exists or reads the existing one into jigProgram.jigsavedhighscores. The
         /// container is disposed on every path that reaches the end of a branch.
         /// </summary>
-        private void createnewjigmadnesssave()
+        internal static void createnewjigmadnesssave()
         {
             gruntassultsavefile tempsave = new gruntassultsavefile();
             StorageDevice device = Program.currentgameinfostorage.singleplayerstorage;
