@@ -109,10 +109,9 @@ namespace NormalMappingEffect
         {
             try
             {
-                using (NormalMappingEffectGame game = new NormalMappingEffectGame())
-                {
-                    game.Run();
-                }
+                NormalMappingEffectGame game = new NormalMappingEffectGame();
+                game.Run();
+                game.Dispose();
             }
             catch (Exception e)
             {

@@ -727,20 +727,19 @@ namespace ExtreameJigsawMadness
             
         }
         /// <summary>
-        /// If the game throws out of Run, the using block disposes it before the catch runs. A
-        /// second game, CrashDebugGame, then starts with the caught exception, so a failure ends in
-        /// a separate game instead of an unhandled crash. An exception thrown by CrashDebugGame
-        /// itself is not caught here.
+        /// The game is disposed only after Run returns normally. If it throws out of Run, it is left
+        /// undisposed: disposing it would quit SDL and leave its GL context for the next game's run
+        /// loop to delete. A second game, CrashDebugGame, then starts with the caught exception, so
+        /// a failure ends in a separate game instead of an unhandled crash. An exception thrown by
+        /// CrashDebugGame itself is not caught here.
         /// </summary>
         static void Main(string[] args)
         {
             try
             {
-                using (jigProgram game = new jigProgram())
-                {
-                    game.Run();
-
-                }
+                jigProgram game = new jigProgram();
+                game.Run();
+                game.Dispose();
 
             }
             catch (Exception e)
