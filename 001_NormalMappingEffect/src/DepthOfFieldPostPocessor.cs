@@ -1,3 +1,6 @@
+// Stands in for the pool renderer's depth-of-field pass: it ignores the depth target, the focal
+// distance and the focal width, and for a blur lays a blurred (quarter-size) copy of the scene
+// over it.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;

@@ -1,4 +1,4 @@
-// Stand-in helper for the XNA 4 Begin*/End* calls (Guide, StorageDevice, NetworkSession,
+// Stand-in helper for the XNA 4 Begin*/End* calls (StorageDevice, NetworkSession,
 // AvatarDescription): every operation completes at once, on the caller's thread.
 using System;
 using System.Threading;

@@ -94,8 +94,8 @@ namespace GameTests
                 Guide.ShowSignIn(1, false);
 
                 // The other machine hosts a System Link session with pad One's profile.
-                using NetworkSession hostSession = NetworkSession.Create(NetworkSessionType.SystemLink,
-                    new[] { Gamer.SignedInGamers[PlayerIndex.One] }, poolNetworkSessionComponent.MaxGamers, 0, null);
+                using NetworkSession hostSession = NetworkSession.EndCreate(NetworkSession.BeginCreate(NetworkSessionType.SystemLink,
+                    new[] { Gamer.SignedInGamers[PlayerIndex.One] }, poolNetworkSessionComponent.MaxGamers, 0, null, null, null));
 
                 // This game finds it from the multiplayer screen (System Link Find) and joins it.
                 poolCreateOrFindSessionScreen sessions = new poolCreateOrFindSessionScreen(NetworkSessionType.SystemLink);
@@ -203,12 +203,12 @@ namespace GameTests
                     none.HandleInput(Harness.Pad(Buttons.A));
 
                     // Found, but full by the time it is joined.
-                    using NetworkSession other = NetworkSession.Create(NetworkSessionType.SystemLink,
-                        new[] { Gamer.SignedInGamers[PlayerIndex.Two] }, poolNetworkSessionComponent.MaxGamers, 0, null);
+                    using NetworkSession other = NetworkSession.EndCreate(NetworkSession.BeginCreate(NetworkSessionType.SystemLink,
+                        new[] { Gamer.SignedInGamers[PlayerIndex.Two] }, poolNetworkSessionComponent.MaxGamers, 0, null, null, null));
                     Top<poolCreateOrFindSessionScreen>().HandleInput(Harness.Pad(Buttons.A));
                     poolJoinSessionScreen join = Top<poolJoinSessionScreen>();
-                    using NetworkSession third = NetworkSession.Join(NetworkSession.Find(NetworkSessionType.SystemLink,
-                        new[] { Gamer.SignedInGamers[PlayerIndex.Three] }, null)[0]);
+                    using NetworkSession third = NetworkSession.EndJoin(NetworkSession.BeginJoin(NetworkSession.EndFind(NetworkSession.BeginFind(NetworkSessionType.SystemLink,
+                        new[] { Gamer.SignedInGamers[PlayerIndex.Three] }, null, null, null))[0], null, null));
                     join.HandleInput(Harness.Pad(Buttons.A));
                     Assert.StartsWith(Resources.ErrorSessionFull, Top<poolNetworkErrorScreen>().message);
                 }

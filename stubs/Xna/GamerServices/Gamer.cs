@@ -22,20 +22,9 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         public string Gamertag { get { return gamertag; } }
 
-        public string DisplayName { get { return gamertag; } }
-
-        public object Tag { get; set; }
-
-        public bool IsDisposed { get; internal set; }
-
         public static SignedInGamerCollection SignedInGamers
         {
             get { return signedInGamers; }
-        }
-
-        public override string ToString()
-        {
-            return gamertag;
         }
     }
 
@@ -146,14 +135,10 @@ namespace Microsoft.Xna.Framework.GamerServices
         }
 
         public GamerPresenceMode PresenceMode { get; set; }
-
-        public int PresenceValue { get; set; }
     }
 
     public enum GamerPresenceMode
     {
-        None,
-        AtMenu,
         FoundSecret,
         Multiplayer,
         Paused,
@@ -178,13 +163,8 @@ namespace Microsoft.Xna.Framework.GamerServices
         {
         }
 
-        public GamerPrivilegeException(string message)
+        internal GamerPrivilegeException(string message)
             : base(message)
-        {
-        }
-
-        public GamerPrivilegeException(string message, Exception innerException)
-            : base(message, innerException)
         {
         }
     }

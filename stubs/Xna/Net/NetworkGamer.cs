@@ -11,43 +11,23 @@ namespace Microsoft.Xna.Framework.Net
     public class NetworkGamer : Gamer
     {
         internal readonly SessionGamer Entry;
-        readonly NetworkSession session;
+        internal readonly NetworkSession Session;
 
         internal NetworkGamer(NetworkSession session, SessionGamer entry)
             : base(entry.Gamertag)
         {
-            this.session = session;
+            Session = session;
             Entry = entry;
-        }
-
-        public byte Id
-        {
-            get { return Entry.Id; }
-        }
-
-        public NetworkSession Session
-        {
-            get { return session; }
         }
 
         public bool IsLocal
         {
-            get { return Entry.Owner == session; }
+            get { return Entry.Owner == Session; }
         }
 
         public bool IsHost
         {
             get { return Entry.IsHost; }
-        }
-
-        public bool IsGuest
-        {
-            get { return false; }
-        }
-
-        public bool HasLeftSession
-        {
-            get { return Entry.HasLeft; }
         }
 
         public bool IsReady
@@ -140,7 +120,6 @@ namespace Microsoft.Xna.Framework.Net
         internal NetworkSession Owner;
         internal SignedInGamer SignedInGamer;
         internal string Gamertag;
-        internal byte Id;
         internal bool IsHost;
         internal bool IsReady;
         internal bool HasLeft;

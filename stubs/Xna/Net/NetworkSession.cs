@@ -1,8 +1,8 @@
 // Stands in for XNA 4's Microsoft.Xna.Framework.Net.NetworkSession, AvailableNetworkSession and
 // AvailableNetworkSessionCollection (Xbox LIVE / system link matchmaking): sessions live in this
-// process. Create opens a session holding the given signed-in local gamers (the first is the
-// host); Find returns the open, joinable sessions of that type that this process has created;
-// Join adds the Find call's local gamers to such a session as another NetworkSession object, which
+// process. BeginCreate opens a session holding the given signed-in local gamers (the first is the
+// host); BeginFind returns the open, joinable sessions of that type that this process has created;
+// BeginJoin adds the find's local gamers to such a session as another NetworkSession object, which
 // sees the first one's gamers as remote. Events are raised by each object's Update. Local profiles
 // are not signed in to LIVE, so PlayerMatch and Ranked sessions refuse with
 // GamerPrivilegeException. Begin*/End* complete at once.
@@ -33,11 +33,8 @@ namespace Microsoft.Xna.Framework.Net
             allCollection = new GamerCollection<NetworkGamer>(allGamers);
         }
 
-        public event EventHandler<GamerJoinedEventArgs> GamerJoined;
         public event EventHandler<GamerLeftEventArgs> GamerLeft;
         public event EventHandler<GameStartedEventArgs> GameStarted;
-        public event EventHandler<GameEndedEventArgs> GameEnded;
-        public event EventHandler<NetworkSessionEndedEventArgs> SessionEnded;
 
         public GamerCollection<LocalNetworkGamer> LocalGamers
         {
@@ -52,20 +49,6 @@ namespace Microsoft.Xna.Framework.Net
         public GamerCollection<NetworkGamer> AllGamers
         {
             get { return allCollection; }
-        }
-
-        public NetworkGamer Host
-        {
-            get
-            {
-                lock (SessionHub.Sync)
-                {
-                    foreach (SessionGamer entry in hub.Gamers)
-                        if (entry.IsHost)
-                            return GamerFor(entry);
-                }
-                return null;
-            }
         }
 
         public bool IsHost
@@ -89,43 +72,15 @@ namespace Microsoft.Xna.Framework.Net
             get { return hub.State; }
         }
 
-        public NetworkSessionType SessionType
+        // Packets are delivered at once.
+        public TimeSpan SimulatedLatency
         {
-            get { return hub.Type; }
+            get { return TimeSpan.Zero; }
         }
-
-        public int MaxGamers
-        {
-            get { return hub.MaxGamers; }
-        }
-
-        public bool AllowJoinInProgress
-        {
-            get { return hub.AllowJoinInProgress; }
-            set { hub.AllowJoinInProgress = value; }
-        }
-
-        public NetworkSessionProperties SessionProperties
-        {
-            get { return hub.Properties; }
-        }
-
-        // Kept, but packets are delivered at once whatever it is set to.
-        public TimeSpan SimulatedLatency { get; set; }
 
         #region Create, Find, Join
 
-        public static NetworkSession Create(NetworkSessionType sessionType, int maxLocalGamers, int maxGamers)
-        {
-            return Create(sessionType, maxLocalGamers, maxGamers, 0, null);
-        }
-
-        public static NetworkSession Create(NetworkSessionType sessionType, int maxLocalGamers, int maxGamers, int privateGamerSlots, NetworkSessionProperties sessionProperties)
-        {
-            return Create(sessionType, FirstSignedIn(maxLocalGamers), maxGamers, privateGamerSlots, sessionProperties);
-        }
-
-        public static NetworkSession Create(NetworkSessionType sessionType, IEnumerable<SignedInGamer> localGamers, int maxGamers, int privateGamerSlots, NetworkSessionProperties sessionProperties)
+        static NetworkSession Create(NetworkSessionType sessionType, IEnumerable<SignedInGamer> localGamers, int maxGamers)
         {
             CheckPrivileges(sessionType);
             List<SignedInGamer> gamers = ListOf(localGamers);
@@ -137,8 +92,6 @@ namespace Microsoft.Xna.Framework.Net
                 SessionHub hub = new SessionHub();
                 hub.Type = sessionType;
                 hub.MaxGamers = maxGamers;
-                hub.PrivateGamerSlots = privateGamerSlots;
-                hub.Properties = sessionProperties ?? new NetworkSessionProperties();
                 NetworkSession session = new NetworkSession(hub);
                 hub.Sessions.Add(session);
                 for (int i = 0; i < gamers.Count; i++)
@@ -149,19 +102,10 @@ namespace Microsoft.Xna.Framework.Net
             }
         }
 
-        public static IAsyncResult BeginCreate(NetworkSessionType sessionType, int maxLocalGamers, int maxGamers, AsyncCallback callback, object asyncState)
-        {
-            return StubAsyncResult.Run(() => Create(sessionType, maxLocalGamers, maxGamers), callback, asyncState);
-        }
-
-        public static IAsyncResult BeginCreate(NetworkSessionType sessionType, int maxLocalGamers, int maxGamers, int privateGamerSlots, NetworkSessionProperties sessionProperties, AsyncCallback callback, object asyncState)
-        {
-            return StubAsyncResult.Run(() => Create(sessionType, maxLocalGamers, maxGamers, privateGamerSlots, sessionProperties), callback, asyncState);
-        }
-
+        // The project asks for no private slots and no session properties; neither is kept.
         public static IAsyncResult BeginCreate(NetworkSessionType sessionType, IEnumerable<SignedInGamer> localGamers, int maxGamers, int privateGamerSlots, NetworkSessionProperties sessionProperties, AsyncCallback callback, object asyncState)
         {
-            return StubAsyncResult.Run(() => Create(sessionType, localGamers, maxGamers, privateGamerSlots, sessionProperties), callback, asyncState);
+            return StubAsyncResult.Run(() => Create(sessionType, localGamers, maxGamers), callback, asyncState);
         }
 
         public static NetworkSession EndCreate(IAsyncResult result)
@@ -169,12 +113,7 @@ namespace Microsoft.Xna.Framework.Net
             return StubAsyncResult.End<NetworkSession>(result);
         }
 
-        public static AvailableNetworkSessionCollection Find(NetworkSessionType sessionType, int maxLocalGamers, NetworkSessionProperties searchProperties)
-        {
-            return Find(sessionType, FirstSignedIn(maxLocalGamers), searchProperties);
-        }
-
-        public static AvailableNetworkSessionCollection Find(NetworkSessionType sessionType, IEnumerable<SignedInGamer> localGamers, NetworkSessionProperties searchProperties)
+        static AvailableNetworkSessionCollection Find(NetworkSessionType sessionType, IEnumerable<SignedInGamer> localGamers)
         {
             if (sessionType == NetworkSessionType.Local)
                 throw new ArgumentException("Local sessions cannot be found.", "sessionType");
@@ -188,29 +127,16 @@ namespace Microsoft.Xna.Framework.Net
                 {
                     if (hub.Type != sessionType || hub.JoinError(gamers.Count) != null)
                         continue;
-                    if (searchProperties != null)
-                    {
-                        bool matches = true;
-                        for (int i = 0; i < searchProperties.Count; i++)
-                            if (searchProperties[i].HasValue && searchProperties[i] != hub.Properties[i])
-                                matches = false;
-                        if (!matches)
-                            continue;
-                    }
                     found.Add(new AvailableNetworkSession(hub, gamers));
                 }
             }
             return new AvailableNetworkSessionCollection(found);
         }
 
-        public static IAsyncResult BeginFind(NetworkSessionType sessionType, int maxLocalGamers, NetworkSessionProperties searchProperties, AsyncCallback callback, object asyncState)
-        {
-            return StubAsyncResult.Run(() => Find(sessionType, maxLocalGamers, searchProperties), callback, asyncState);
-        }
-
+        // The project searches without properties; any given are not compared.
         public static IAsyncResult BeginFind(NetworkSessionType sessionType, IEnumerable<SignedInGamer> localGamers, NetworkSessionProperties searchProperties, AsyncCallback callback, object asyncState)
         {
-            return StubAsyncResult.Run(() => Find(sessionType, localGamers, searchProperties), callback, asyncState);
+            return StubAsyncResult.Run(() => Find(sessionType, localGamers), callback, asyncState);
         }
 
         public static AvailableNetworkSessionCollection EndFind(IAsyncResult result)
@@ -218,7 +144,7 @@ namespace Microsoft.Xna.Framework.Net
             return StubAsyncResult.End<AvailableNetworkSessionCollection>(result);
         }
 
-        public static NetworkSession Join(AvailableNetworkSession availableSession)
+        static NetworkSession Join(AvailableNetworkSession availableSession)
         {
             if (availableSession == null)
                 throw new ArgumentNullException("availableSession");
@@ -256,17 +182,6 @@ namespace Microsoft.Xna.Framework.Net
                 throw new GamerPrivilegeException("Xbox LIVE sessions need a gamer signed in to Xbox LIVE.");
         }
 
-        static IEnumerable<SignedInGamer> FirstSignedIn(int maxLocalGamers)
-        {
-            if (maxLocalGamers < 1 || maxLocalGamers > 4)
-                throw new ArgumentOutOfRangeException("maxLocalGamers");
-            List<SignedInGamer> gamers = new List<SignedInGamer>();
-            foreach (SignedInGamer gamer in Gamer.SignedInGamers)
-                if (gamers.Count < maxLocalGamers)
-                    gamers.Add(gamer);
-            return gamers;
-        }
-
         static List<SignedInGamer> ListOf(IEnumerable<SignedInGamer> localGamers)
         {
             if (localGamers == null)
@@ -292,22 +207,6 @@ namespace Microsoft.Xna.Framework.Net
                 hub.State = NetworkSessionState.Playing;
                 foreach (NetworkSession session in hub.Sessions)
                     session.Raise(() => session.GameStarted, new GameStartedEventArgs());
-            }
-        }
-
-        public void EndGame()
-        {
-            lock (SessionHub.Sync)
-            {
-                if (!IsHost)
-                    throw new InvalidOperationException("Only the host can end the game.");
-                if (hub.State != NetworkSessionState.Playing)
-                    throw new InvalidOperationException("The session is not playing.");
-                hub.State = NetworkSessionState.Lobby;
-                foreach (SessionGamer entry in hub.Gamers)
-                    entry.IsReady = false;
-                foreach (NetworkSession session in hub.Sessions)
-                    session.Raise(() => session.GameEnded, new GameEndedEventArgs());
             }
         }
 
@@ -350,8 +249,6 @@ namespace Microsoft.Xna.Framework.Net
                 {
                     hub.State = NetworkSessionState.Ended;
                     SessionHub.Open.Remove(hub);
-                    foreach (NetworkSession other in hub.Sessions)
-                        other.Raise(() => other.SessionEnded, new NetworkSessionEndedEventArgs(NetworkSessionEndReason.HostEndedSession));
                 }
             }
         }
@@ -367,7 +264,7 @@ namespace Microsoft.Xna.Framework.Net
                 session.Seen(entry);
         }
 
-        // This object's view of a gamer of the session; a new gamer is added and announced.
+        // This object's view of a gamer of the session; a new gamer is added.
         void Seen(SessionGamer entry)
         {
             if (views.ContainsKey(entry))
@@ -378,7 +275,6 @@ namespace Microsoft.Xna.Framework.Net
                 localGamers.Add((LocalNetworkGamer)gamer);
             else
                 remoteGamers.Add(gamer);
-            Raise(() => GamerJoined, new GamerJoinedEventArgs(gamer));
         }
 
         void Left(SessionGamer entry)
@@ -442,21 +338,6 @@ namespace Microsoft.Xna.Framework.Net
                 return string.Empty;
             }
         }
-
-        public int OpenPublicGamerSlots
-        {
-            get { lock (SessionHub.Sync) return Math.Max(0, Hub.MaxGamers - Hub.PrivateGamerSlots - Hub.Gamers.Count); }
-        }
-
-        public int OpenPrivateGamerSlots
-        {
-            get { return Hub.PrivateGamerSlots; }
-        }
-
-        public NetworkSessionProperties SessionProperties
-        {
-            get { return Hub.Properties; }
-        }
     }
 
     public sealed class AvailableNetworkSessionCollection : ReadOnlyCollection<AvailableNetworkSession>, IDisposable
@@ -466,11 +347,8 @@ namespace Microsoft.Xna.Framework.Net
         {
         }
 
-        public bool IsDisposed { get; private set; }
-
         public void Dispose()
         {
-            IsDisposed = true;
         }
     }
 
@@ -482,19 +360,15 @@ namespace Microsoft.Xna.Framework.Net
 
         internal NetworkSessionType Type;
         internal int MaxGamers;
-        internal int PrivateGamerSlots;
-        internal NetworkSessionProperties Properties;
         internal NetworkSessionState State = NetworkSessionState.Lobby;
-        internal bool AllowJoinInProgress;
         internal readonly List<SessionGamer> Gamers = new List<SessionGamer>();
         internal readonly List<NetworkSession> Sessions = new List<NetworkSession>();
-        byte nextId;
 
         internal NetworkSessionJoinError? JoinError(int joiningGamers)
         {
             if (State == NetworkSessionState.Ended || !Open.Contains(this))
                 return NetworkSessionJoinError.SessionNotFound;
-            if (State == NetworkSessionState.Playing && !AllowJoinInProgress)
+            if (State == NetworkSessionState.Playing)
                 return NetworkSessionJoinError.SessionNotJoinable;
             if (Gamers.Count + joiningGamers > MaxGamers)
                 return NetworkSessionJoinError.SessionFull;
@@ -512,7 +386,6 @@ namespace Microsoft.Xna.Framework.Net
             entry.Owner = owner;
             entry.SignedInGamer = signedInGamer;
             entry.Gamertag = tag;
-            entry.Id = nextId++;
             entry.IsHost = isHost;
             Gamers.Add(entry);
             return entry;

@@ -1,8 +1,7 @@
 // Stands in for XNA 4's Microsoft.Xna.Framework.Net enums, event arguments and exceptions
-// (NetworkSessionType, NetworkSessionState, NetworkSessionEndReason, NetworkSessionJoinError,
-// SendDataOptions, GamerJoined/GamerLeft/GameStarted/GameEnded/NetworkSessionEnded event args,
-// NetworkException, NetworkNotAvailableException, NetworkSessionJoinException,
-// NetworkSessionProperties).
+// (NetworkSessionType, NetworkSessionState, NetworkSessionJoinError, SendDataOptions,
+// GamerLeft/GameStarted event args, NetworkException, NetworkNotAvailableException,
+// NetworkSessionJoinException, NetworkSessionProperties).
 using System;
 
 namespace Microsoft.Xna.Framework.Net
@@ -17,18 +16,9 @@ namespace Microsoft.Xna.Framework.Net
 
     public enum NetworkSessionState
     {
-        Creating = 0,
         Lobby = 1,
         Playing = 2,
         Ended = 3,
-    }
-
-    public enum NetworkSessionEndReason
-    {
-        ClientSignedOut = 0,
-        HostEndedSession = 1,
-        RemovedByHost = 2,
-        Disconnected = 3,
     }
 
     public enum NetworkSessionJoinError
@@ -41,26 +31,13 @@ namespace Microsoft.Xna.Framework.Net
     [Flags]
     public enum SendDataOptions
     {
-        None = 0,
-        Reliable = 1,
         InOrder = 2,
         ReliableInOrder = 3,
-        Chat = 4,
-    }
-
-    public class GamerJoinedEventArgs : EventArgs
-    {
-        public GamerJoinedEventArgs(NetworkGamer gamer)
-        {
-            Gamer = gamer;
-        }
-
-        public NetworkGamer Gamer { get; private set; }
     }
 
     public class GamerLeftEventArgs : EventArgs
     {
-        public GamerLeftEventArgs(NetworkGamer gamer)
+        internal GamerLeftEventArgs(NetworkGamer gamer)
         {
             Gamer = gamer;
         }
@@ -70,98 +47,44 @@ namespace Microsoft.Xna.Framework.Net
 
     public class GameStartedEventArgs : EventArgs
     {
-    }
-
-    public class GameEndedEventArgs : EventArgs
-    {
-    }
-
-    public class NetworkSessionEndedEventArgs : EventArgs
-    {
-        public NetworkSessionEndedEventArgs(NetworkSessionEndReason endReason)
+        internal GameStartedEventArgs()
         {
-            EndReason = endReason;
         }
-
-        public NetworkSessionEndReason EndReason { get; private set; }
     }
 
+    // The project only tells these exceptions apart; the stand-ins throw NetworkSessionJoinException alone.
     public class NetworkException : Exception
     {
-        public NetworkException()
-            : base("A network error occurred.")
-        {
-        }
-
-        public NetworkException(string message)
+        internal NetworkException(string message)
             : base(message)
-        {
-        }
-
-        public NetworkException(string message, Exception innerException)
-            : base(message, innerException)
         {
         }
     }
 
     public class NetworkNotAvailableException : NetworkException
     {
-        public NetworkNotAvailableException()
+        NetworkNotAvailableException()
             : base("The network is not available.")
-        {
-        }
-
-        public NetworkNotAvailableException(string message)
-            : base(message)
-        {
-        }
-
-        public NetworkNotAvailableException(string message, Exception innerException)
-            : base(message, innerException)
         {
         }
     }
 
     public class NetworkSessionJoinException : NetworkException
     {
-        public NetworkSessionJoinException()
-            : base("The network session could not be joined.")
-        {
-        }
-
-        public NetworkSessionJoinException(string message)
-            : base(message)
-        {
-        }
-
-        public NetworkSessionJoinException(string message, NetworkSessionJoinError joinError)
+        internal NetworkSessionJoinException(string message, NetworkSessionJoinError joinError)
             : base(message)
         {
             JoinError = joinError;
         }
 
-        public NetworkSessionJoinException(string message, Exception innerException)
-            : base(message, innerException)
-        {
-        }
-
-        public NetworkSessionJoinError JoinError { get; set; }
+        public NetworkSessionJoinError JoinError { get; private set; }
     }
 
-    // Eight optional integer slots a game may use to describe its session.
+    // Only named in BeginCreate's and BeginFind's signatures: the project passes null, so it holds nothing.
     public class NetworkSessionProperties
     {
-        readonly int?[] values = new int?[8];
-
-        public int? this[int index]
+        NetworkSessionProperties()
         {
-            get { return values[index]; }
-            set { values[index] = value; }
-        }
-
-        public int Count
-        {
-            get { return values.Length; }
         }
     }
 }

@@ -8,33 +8,18 @@ namespace Microsoft.Xna.Framework.Storage
 {
     public sealed class StorageContainer : IDisposable
     {
-        readonly StorageDevice device;
-        readonly string displayName;
         readonly string folder;
+        bool disposed;
 
-        internal StorageContainer(StorageDevice device, string displayName)
+        internal StorageContainer(string displayName)
         {
-            this.device = device;
-            this.displayName = displayName;
             folder = Path.Combine(StorageDevice.RootPath, displayName);
             Directory.CreateDirectory(folder);
         }
 
-        public string DisplayName
-        {
-            get { return displayName; }
-        }
-
-        public StorageDevice StorageDevice
-        {
-            get { return device; }
-        }
-
-        public bool IsDisposed { get; private set; }
-
         string FullPath(string path)
         {
-            if (IsDisposed)
+            if (disposed)
                 throw new ObjectDisposedException("StorageContainer");
             if (path == null)
                 throw new ArgumentNullException("path");
@@ -62,11 +47,6 @@ namespace Microsoft.Xna.Framework.Storage
             File.Delete(FullPath(file));
         }
 
-        public Stream CreateFile(string file)
-        {
-            return new FileStream(FullPath(file), FileMode.Create, FileAccess.ReadWrite);
-        }
-
         public Stream OpenFile(string file, FileMode fileMode)
         {
             return new FileStream(FullPath(file), fileMode);
@@ -77,18 +57,9 @@ namespace Microsoft.Xna.Framework.Storage
             return new FileStream(FullPath(file), fileMode, fileAccess);
         }
 
-        public string[] GetFileNames()
-        {
-            string root = FullPath("");
-            string[] files = Directory.GetFiles(root);
-            for (int i = 0; i < files.Length; i++)
-                files[i] = Path.GetRelativePath(root, files[i]);
-            return files;
-        }
-
         public void Dispose()
         {
-            IsDisposed = true;
+            disposed = true;
         }
     }
 }

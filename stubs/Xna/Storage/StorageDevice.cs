@@ -9,12 +9,9 @@ namespace Microsoft.Xna.Framework.Storage
 {
     public sealed class StorageDevice
     {
-        internal StorageDevice(PlayerIndex? player)
+        StorageDevice()
         {
-            Player = player;
         }
-
-        internal PlayerIndex? Player { get; private set; }
 
         internal static string RootPath
         {
@@ -32,30 +29,9 @@ namespace Microsoft.Xna.Framework.Storage
             get { return true; }
         }
 
-        public long FreeSpace
-        {
-            get
-            {
-                try
-                {
-                    Directory.CreateDirectory(RootPath);
-                    return new DriveInfo(Path.GetFullPath(RootPath)).AvailableFreeSpace;
-                }
-                catch (Exception)
-                {
-                    return 0;
-                }
-            }
-        }
-
-        public static IAsyncResult BeginShowSelector(AsyncCallback callback, object state)
-        {
-            return StubAsyncResult.Run(() => new StorageDevice(null), callback, state);
-        }
-
         public static IAsyncResult BeginShowSelector(PlayerIndex player, AsyncCallback callback, object state)
         {
-            return StubAsyncResult.Run(() => new StorageDevice(player), callback, state);
+            return StubAsyncResult.Run(() => new StorageDevice(), callback, state);
         }
 
         public static StorageDevice EndShowSelector(IAsyncResult result)
@@ -67,7 +43,7 @@ namespace Microsoft.Xna.Framework.Storage
         {
             if (string.IsNullOrEmpty(displayName))
                 throw new ArgumentNullException("displayName");
-            return StubAsyncResult.Run(() => new StorageContainer(this, displayName), callback, state);
+            return StubAsyncResult.Run(() => new StorageContainer(displayName), callback, state);
         }
 
         public StorageContainer EndOpenContainer(IAsyncResult result)
