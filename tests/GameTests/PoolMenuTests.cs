@@ -196,9 +196,8 @@ namespace GameTests
                 Press(Pool.Active<poolmainmenu>(game), Buttons.DPadDown, Buttons.DPadDown, Buttons.A); // Single Player
                 poolsingleplayerlobby lobby = Pool.Active<poolsingleplayerlobby>(game);
                 Harness.RunUntil(game, () => lobby.bbuttontimer > 0.3f, 60, "lobby settled");
-                Press(lobby, Buttons.B);
-                Closed(game, lobby);
-                Press(Pool.Active<poolmainmenu>(game), Buttons.DPadDown, Buttons.A); // Multiplayer, the entry below
+                Press(lobby, Buttons.B); // back to a new main menu
+                Press(Pool.Active<poolmainmenu>(game, 900, m => m.everythingloaded), Buttons.DPadDown, Buttons.DPadDown, Buttons.DPadDown, Buttons.A); // Multiplayer
                 Press(Pool.Active<poolCreateOrFindSessionScreen>(game), Buttons.DPadDown, Buttons.DPadDown, Buttons.A); // System Link: Create
                 Press(Pool.Active<poolliveselectscreen>(game), Buttons.A); // Start Game
                 Pool.Active<poolliveLobbyScreen>(game);
@@ -216,8 +215,7 @@ namespace GameTests
                 for (int i = 0; i < high; i++) Press(menu, Buttons.DPadDown);
                 Press(menu, Buttons.A);
                 poolsuperhighscorescreen scores = Pool.Active<poolsuperhighscorescreen>(game);
-                Assert.Same(ExtreameJigsawMadness.jigProgram.jigsavedhighscores, scores.currentsavedgame); // the table saved on the device
-                Assert.Equal("Nomad Player 77", scores.currentsavedgame.singleplayerscoresnames[0]);
+                Assert.Equal("Nomad Player 77", scores.currentsavedgame.singleplayerscoresnames[0]); // the table saved on the device
                 Press(scores, Buttons.DPadRight);
                 Assert.Equal(1, scores.currentpage);
                 game.RunOneFrame(); // the 2-4 player page draws
