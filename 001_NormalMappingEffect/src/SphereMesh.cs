@@ -165,10 +165,9 @@ namespace NormalMappingEffect
                         Vector3 tangent = new Vector3(1.0f, 1.0f, 1.0f);
 
                         Vector3 bitangent = Vector3.Cross(outNormal, tangent);
-                        // U is divided by horizontalSegments + 1, not by horizontalSegments, so
-                        // the columns span slightly less than the full 0 to 1 range before the
-                        // seam vertex at U = 0.
-                        tempTextureCoordinate.X = 1.0f - ((float)j / (float)(horizontalSegments + 1));
+                        // U is divided by horizontalSegments, so the columns step evenly from 1
+                        // down to the seam vertex at U = 0.
+                        tempTextureCoordinate.X = 1.0f - ((float)j / (float)horizontalSegments);
                         AddVertex(outNormal * radius, outNormal, tangent, bitangent, tempTextureCoordinate);
 
                     }
@@ -233,6 +232,10 @@ namespace NormalMappingEffect
             short[] indiceses = new short[3];
             Vector3 normal;
             Vector3 tangent;
+            for (int i = 0; i < vertices.Length; i++)
+            {
+                vertices[i].Tangent = Vector3.Zero;
+            }
             for (int i = 0; i < numOfIndices; i += 3)
             {
                 //get indices for each in triangle
