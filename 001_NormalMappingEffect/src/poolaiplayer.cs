@@ -471,8 +471,9 @@ namespace NormalMappingEffect
         /// <summary>
         /// Collects shots in stages: direct pots, then cushion banks onto a pot, then plain hits,
         /// then cushion hits, then a random aim at a legal ball. Each later stage runs only when
-        /// the earlier ones found nothing. Returns true only in onlypottingshots mode when a stage
-        /// found shots; otherwise it sets the target fields and returns false.
+        /// the earlier ones found nothing. Returns true only in onlypottingshots mode when a
+        /// potting stage (direct pots or banks onto a pot) found shots; that mode stops after
+        /// them. Otherwise it sets the target fields and returns false.
         /// </summary>
         public bool findball(bool onlypottingshots)
         {
@@ -787,6 +788,8 @@ namespace NormalMappingEffect
                 }
             }
             #endregion
+            if (onlypottingshots)
+                return allvalidshots.Count > 0;
             #region other stuff
             {
                 // Plain hit on any legal ball with a clear path, at maxpower - 4, with no pocket
