@@ -54,10 +54,10 @@ using Quadetix;
                     do
                     {
                         
-                        // Next(n) never returns n, so with four tracks this yields only 0 or 1.
+                        // Next(n) never returns n, so with four tracks this yields 0, 1 or 2.
                         // The loop needs at least two candidates; with one candidate equal to
                         // lastsong it would never end.
-                        thesongtoplau = ifepos.Next(music.Length-2);
+                        thesongtoplau = ifepos.Next(music.Length-1);
 
                         // Rejects a repeat of the previous track. Overdrive picks are not checked
                         // against lastsong.
