@@ -237,5 +237,25 @@ namespace GameTests
             }
             NormalMappingEffectGame.stopmusic = NormalMappingEffectGame.depthoffield = false;
         }
+
+        [Fact]
+        public void CollisionOctreeKeepsAFaceThatStraddlesTheSplit()
+        {
+            // nine faces each inside one eighth of the table's box, and one across its centre
+            var faces = Enumerable.Range(0, 9).Select(i => Face(new Vector3(i & 1, (i >> 1) & 1, (i >> 2) & 1) * 8 + Vector3.One * (2 + i / 8))).ToList();
+            poolscreen.colissionface across = Face(new Vector3(5.5f, 5.5f, 5.5f), 2);
+            faces.Add(across);
+            NormalMappingEffect.poolocttreee.poolOcttree tree = new NormalMappingEffect.poolocttreee.poolOcttree();
+            tree.Distribute(faces);
+            Assert.Contains(tree.ChildLeaves, leaf => leaf.ContainedObjects.Any(f => f.points == across.points));
+        }
+
+        static poolscreen.colissionface Face(Vector3 at, float size = 1)
+        {
+            poolscreen.colissionface face = new poolscreen.colissionface();
+            face.points = new[] { at, at + Vector3.UnitX * size, at + Vector3.UnitZ * size };
+            face.myboundingbox = BoundingBox.CreateFromPoints(face.points);
+            return face;
+        }
     }
 }

@@ -104,7 +104,7 @@ public class poolOctreeLeaf
                 // Faces that still straddle a boundary are copied into every child box they
                 // intersect. One face can therefore sit in several leaves and be tested more than
                 // once.
-                if ((containedObjects.Count > maxobj) && (ContainedObjects.Count > 0))
+                if (ContainedObjects.Count > 0)
                 {
                     for (int i = ContainedObjects.Count - 1; i > -1; i--)
                     {
