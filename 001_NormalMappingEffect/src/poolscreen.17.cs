@@ -937,6 +937,7 @@ namespace NormalMappingEffect
 				{
 					Allactors.RemoveAt(num6);
 					num2--;
+					num6--;
 				}
 			}
 			// Potted balls are moved to the start position and removed; every type except 2 is
@@ -954,6 +955,7 @@ namespace NormalMappingEffect
 					balls[num7].position = startpos;
 					balls.RemoveAt(num7);
 					num2--;
+					num7--;
 				}
 			}
 			foreach (actor actor in Allactors)
@@ -1001,7 +1003,8 @@ namespace NormalMappingEffect
 					PlayerIndex playerIndex = (PlayerIndex)(players[0, num9].controlmethod - 1);
 					if (!GamePad.GetState(playerIndex).IsConnected)
 					{
-						disconnectedname = Gamer.SignedInGamers[playerIndex].Gamertag;
+						SignedInGamer gamer = Gamer.SignedInGamers[playerIndex];
+						disconnectedname = gamer != null ? gamer.Gamertag : "";
 						disconnectedcontroller = true;
 					}
 				}
@@ -1013,7 +1016,8 @@ namespace NormalMappingEffect
 					PlayerIndex playerIndex = (PlayerIndex)(players[1, num10].controlmethod - 1);
 					if (!GamePad.GetState(playerIndex).IsConnected)
 					{
-						disconnectedname = Gamer.SignedInGamers[playerIndex].Gamertag;
+						SignedInGamer gamer = Gamer.SignedInGamers[playerIndex];
+						disconnectedname = gamer != null ? gamer.Gamertag : "";
 						disconnectedcontroller = true;
 					}
 				}
