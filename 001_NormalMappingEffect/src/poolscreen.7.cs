@@ -464,10 +464,11 @@ namespace NormalMappingEffect
                 // The primitive count is (numlines-1)*2, 178 triangles for 90 lines. The last
                 // strip of two triangles would index vertices 180 and 181, past the 180 in the
                 // array, so it is left out.
-                ScreenManager.GraphicsDevice.DrawUserIndexedPrimitives(PrimitiveType.TriangleList, linelist, 0, numlines * 2, trilist, 0, (numlines-1)*2);
-
                 pass.Apply();
+                ScreenManager.GraphicsDevice.DrawUserIndexedPrimitives(PrimitiveType.TriangleList, linelist, 0, numlines * 2, trilist, 0, (numlines-1)*2);
            }
+           ScreenManager.GraphicsDevice.Indices = null;
+           i9.Dispose();
         }
         /// <summary>
         /// Builds the ball ring once in model space, with inner radius 3.9 and outer 5.1 about the
