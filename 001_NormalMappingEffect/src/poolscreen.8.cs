@@ -321,6 +321,7 @@ namespace NormalMappingEffect
                     foreach (Effect eff in mesh.Effects)
                     {
                         Matrix wormatrix = getcuetransforms();
+                        eff.Parameters["World"].SetValue(wormatrix);
                         eff.Parameters["View"].SetValue(view);
                         eff.Parameters["Projection"].SetValue(projection);
                         eff.CurrentTechnique = eff.Techniques["depthTechnique1"];
