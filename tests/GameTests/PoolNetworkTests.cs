@@ -202,6 +202,14 @@ namespace GameTests
                     Assert.StartsWith(Resources.NoSessionsFound, none.message);
                     none.HandleInput(Harness.Pad(Buttons.A));
 
+                    // Live Create after the System Link search still needs LIVE.
+                    for (int i = 0; i < 3; i++) Top<poolCreateOrFindSessionScreen>().HandleInput(Harness.Pad(Buttons.DPadUp));
+                    Top<poolCreateOrFindSessionScreen>().HandleInput(Harness.Pad(Buttons.A));
+                    error = Top<poolNetworkErrorScreen>();
+                    Assert.StartsWith(Resources.ErrorGamerPrivilege, error.message);
+                    error.HandleInput(Harness.Pad(Buttons.A));
+                    for (int i = 0; i < 3; i++) Top<poolCreateOrFindSessionScreen>().HandleInput(Harness.Pad(Buttons.DPadDown));
+
                     // Found, but full by the time it is joined.
                     using NetworkSession other = NetworkSession.EndCreate(NetworkSession.BeginCreate(NetworkSessionType.SystemLink,
                         new[] { Gamer.SignedInGamers[PlayerIndex.Two] }, poolNetworkSessionComponent.MaxGamers, 0, null, null, null));

@@ -348,7 +348,8 @@ namespace NormalMappingEffect.screens
 
                                 if (!GamePad.GetState(menupauser).IsConnected)
                                     {
-                                        disconnectedname = Gamer.SignedInGamers[menupauser].Gamertag;
+                                        SignedInGamer gamer = Gamer.SignedInGamers[menupauser];
+                                        disconnectedname = gamer != null ? gamer.Gamertag : "";
                                         disconnectedcontroller = true;
                                     }
 
@@ -503,6 +504,7 @@ namespace NormalMappingEffect.screens
             {
                 // Called for its checks. The list is not used, but a throw here shows the error
                 // screen instead of opening the select screen.
+                sessionType = NetworkSessionType.PlayerMatch;
                 IEnumerable<SignedInGamer> localGamers = ChooseGamers(sessionType, menupauser);
                 
                 sessionType = NetworkSessionType.PlayerMatch;
