@@ -55,14 +55,14 @@ namespace NormalMappingEffect.screens
             }
             else if (exception is NetworkNotAvailableException)
             {
-                return "heeelp";
+                return "Networking is not available.";
             }
             else if (exception is NetworkException)
             {
                 return Resources.ErrorNetwork;
             }
 
-            return "wwwwdd";
+            return "An unknown network error occurred.";
         }
     }
 }
