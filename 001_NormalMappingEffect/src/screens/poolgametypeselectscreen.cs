@@ -1338,7 +1338,8 @@ namespace NormalMappingEffect.screens
                         {
                             // Reads the gamertag of the profile on the unplugged pad. If that
                             // profile has also signed out, this lookup yields null.
-                            this.disconnectedname = Gamer.SignedInGamers[tempcontrol1].Gamertag;
+                            if (Gamer.SignedInGamers[tempcontrol1] != null)
+                                this.disconnectedname = Gamer.SignedInGamers[tempcontrol1].Gamertag;
                             this.disconnectedcontroller = true;
                         }
                     }
@@ -1351,7 +1352,8 @@ namespace NormalMappingEffect.screens
                         GamePadState gg = GamePad.GetState(tempcontrol1);
                         if (!gg.IsConnected)
                         {
-                            this.disconnectedname = Gamer.SignedInGamers[tempcontrol1].Gamertag;
+                            if (Gamer.SignedInGamers[tempcontrol1] != null)
+                                this.disconnectedname = Gamer.SignedInGamers[tempcontrol1].Gamertag;
                             this.disconnectedcontroller = true;
                         }
                     }
@@ -1362,7 +1364,8 @@ namespace NormalMappingEffect.screens
                 GamePadState gg = GamePad.GetState(menupauser);
                 if (!gg.IsConnected)
                 {
-                    this.disconnectedname = Gamer.SignedInGamers[menupauser].Gamertag;
+                    if (Gamer.SignedInGamers[menupauser] != null)
+                        this.disconnectedname = Gamer.SignedInGamers[menupauser].Gamertag;
                     this.disconnectedcontroller = true;
 
                 }
