@@ -422,8 +422,9 @@ namespace NormalMappingEffect.screens
             if (!GamePad.GetState(menupauser).IsConnected)
             {
                 // Indexing SignedInGamers by the pausing player's index gives the gamertag shown
-                // in the warning.
-                disconnectedname = Gamer.SignedInGamers[menupauser].Gamertag;
+                // in the warning, or no name when nobody is signed in at that index.
+                SignedInGamer pausinggamer = Gamer.SignedInGamers[menupauser];
+                disconnectedname = pausinggamer != null ? pausinggamer.Gamertag : "";
                 disconnectedcontroller = true;
             }
             // Keep drawing after reconnection until the fade-out reaches zero.
