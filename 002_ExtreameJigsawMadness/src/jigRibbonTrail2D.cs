@@ -151,9 +151,10 @@ namespace ExtreameJigsawMadness
             for (int i = 0; i < segments.Count - 2; i++)
             {
                 Vector3 substrac = segments[i + 1].Position - segments[i].Position;
-                substrac.Normalize();
-                // Zero-length gaps normalize to NaN components rather than zero, so this
-                // comparison does not skip coincident segments.
+                if (substrac != Vector3.Zero)
+                    substrac.Normalize();
+                // Zero-length gaps are left unnormalized, so this comparison skips coincident
+                // segments.
                 if (substrac != Vector3.Zero)
                 {
                     Vector3 temppos = (segments[i].Position - jigProgram.jiggameribbonComp.cameradirection);
