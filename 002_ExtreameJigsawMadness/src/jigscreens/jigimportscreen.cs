@@ -29,6 +29,10 @@ namespace ExtreameJigsawMadness.jigscreens
         // Size of the collection and the current picture to show
         int numPics;
         int currentPic;
+
+        // Gamepad state of the first player for this update and the previous one
+        static GamePadState currentPadState;
+        static GamePadState previousPadState;
         #endregion
 
         #region Constructor
@@ -51,13 +55,12 @@ namespace ExtreameJigsawMadness.jigscreens
         #region Handle Input
 
         /// <summary>
-        /// Helper for checking if a button is held down on the first player's gamepad.
+        /// Helper for checking if a button was newly pressed on the first player's gamepad.
         /// </summary>
         static bool IsPressed(Buttons button)
         {
-            // Reports the button as held, not newly pressed. While a direction is held, the index
-            // moves on every update.
-            return GamePad.GetState(PlayerIndex.One).IsButtonDown(button);
+            // Reports the button as newly pressed, so a held direction moves the index once.
+            return currentPadState.IsButtonDown(button) && previousPadState.IsButtonUp(button);
         }
         #endregion
         #region Load Content
@@ -122,12 +125,15 @@ namespace ExtreameJigsawMadness.jigscreens
             picCollection = mediaLib.Pictures;
             numPics = picCollection.Count;
 
+            previousPadState = currentPadState;
+            currentPadState = GamePad.GetState(PlayerIndex.One);
+
             // If the player presses right on the D-pad, advance the photo. Wrap around to
             // the beginning if necessary.
             if (IsPressed(Buttons.DPadRight))
             {
-                // Wraps to 0 only after currentPic has already reached numPics.
-                if (currentPic == numPics)
+                // Wraps to 0 after the last picture.
+                if (currentPic >= numPics - 1)
                 {
                     currentPic = 0;
                 }
@@ -140,10 +146,10 @@ namespace ExtreameJigsawMadness.jigscreens
             // wrapping around as needed.
             else if (IsPressed(Buttons.DPadLeft))
             {
-                // Stepping back from 0 jumps to numPics.
+                // Stepping back from 0 jumps to the last picture.
                 if (currentPic == 0)
                 {
-                    currentPic = numPics;
+                    currentPic = numPics > 0 ? numPics - 1 : 0;
                 }
                 else
                 {
