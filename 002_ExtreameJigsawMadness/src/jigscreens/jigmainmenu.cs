@@ -791,6 +791,10 @@ namespace ExtreameJigsawMadness.jigscreens
                             container.Dispose();
                             createnewjigmadnesssave();
                         }
+                        else
+                        {
+                            container.Dispose();
+                        }
                     }
                     catch
                     {
