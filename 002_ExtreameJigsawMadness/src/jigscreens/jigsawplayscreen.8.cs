@@ -439,8 +439,9 @@ namespace ExtreameJigsawMadness.jigscreens
                     {
                         if (gameover)
                         {
-                            // Pieces cannot be grabbed after game over; returning here also leaves
-                            // oldgamnepadstate unsaved for this frame.
+                            // Pieces cannot be grabbed after game over; oldgamnepadstate is saved
+                            // before returning so edge checks compare with this frame.
+                            currentplayers[playernumber].oldgamnepadstate = currentState;
                             return;
                         }
                         // Only on the first frame of the grab does the cursor snap to the piece,
