@@ -194,8 +194,8 @@ namespace ExtreameJigsawMadness.jigscreens
         {
 
             // WaitOne with a timeout of 1000/30 ms (33 ms) returns false when it times out, so the
-            // body runs again every time the exit event is still unset. The loop keeps rebuilding
-            // the thumbnail list until Update sees loadnexttexture go false and sets the event.
+            // body runs when the exit event is still unset. The body builds the thumbnail list once
+            // and then leaves the loop.
             while (!backgroundThreadExit.WaitOne(1000 / 30))
             {
                 // This replaces the public list wholesale on the worker thread. Readers on the
@@ -232,13 +232,12 @@ namespace ExtreameJigsawMadness.jigscreens
                 presetstorage.classicmodetitle = thumbnails[0].title;
                 presetstorage.classicmodeartist = thumbnails[0].artistname;
                 // Clearing loadnexttexture comes before setting gottextures. On the next Update
-                // the else branch then sets the exit event and joins this thread, which ends the
-                // loop.
+                // the else branch then sets the exit event and joins this thread.
                 loadnexttexture = false;
                 // This is set last so that HandleInput and Draw begin using thumbnails only after
                 // the list and the stored preset are both filled in.
                 gottextures = true;
-                
+                break;
             }
 
 
