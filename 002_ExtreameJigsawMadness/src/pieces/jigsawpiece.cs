@@ -193,6 +193,12 @@ namespace ExtreameJigsawMadness.pieces
                
                 this.attargetlocation = true;
                 this.myposition = this.targetlocation;
+                if (this.randomrotate)
+                {
+                    this.rotateleft = false;
+                    this.rotateright = false;
+                    this.setbaserotation = false;
+                }
                 this.randomrotate = false;
                 this.myrotation = this.wantedrotation;
                 this.myscreen.soundBank.PlayCue("placekk");
