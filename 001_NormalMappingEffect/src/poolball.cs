@@ -12,96 +12,65 @@ using ExtreameJigsawMadness;
 using NormalMappingEffect;
 namespace NormalMappingEffect
 {
-	// Token: 0x0200004E RID: 78
 	public class poolball : actor
 	{
-		// Token: 0x04000219 RID: 537
 		private RollingAverage clockDelta = new RollingAverage(100);
 
-		// Token: 0x0400021A RID: 538
 		public float insidetabletimemax = 1f;
 
-		// Token: 0x0400021B RID: 539
 		public RenderTargetCube RefCubeMap;
 
-		// Token: 0x0400021C RID: 540
 		public float currentSmoothing;
 
-		// Token: 0x0400021D RID: 541
 		public poolball.balltate simulationState;
 
-		// Token: 0x0400021E RID: 542
 		public poolball.balltate previousState;
 
-		// Token: 0x0400021F RID: 543
 		public poolball.balltate displayState;
 
-		// Token: 0x04000220 RID: 544
 		public bool insidetable = true;
 
-		// Token: 0x04000221 RID: 545
 		public float insidetabletime;
 
-		// Token: 0x04000222 RID: 546
 		public float holderpercent;
 
-		// Token: 0x04000223 RID: 547
 		public int mytype;
 
-		// Token: 0x04000224 RID: 548
 		public int ballsnumber;
 
-		// Token: 0x04000225 RID: 549
 		public Effect myeffect;
 
-		// Token: 0x04000226 RID: 550
 		private Vector3 lastframpos = default(Vector3);
 
-		// Token: 0x04000227 RID: 551
 		public Vector3 rotationaxix;
 
-		// Token: 0x04000228 RID: 552
 		public bool atrackposition;
 
-		// Token: 0x04000229 RID: 553
 		public int myballnumber;
 
-		// Token: 0x0400022A RID: 554
 		public bool setrendertarget;
 
-		// Token: 0x0400022B RID: 555
 		private Quaternion myrotation = Quaternion.Identity;
 
-		// Token: 0x0400022C RID: 556
 		public Vector3 spinamount = default(Vector3);
 
-		// Token: 0x0400022D RID: 557
 		public Vector3 forwardsbackspin = default(Vector3);
 
-		// Token: 0x0400022E RID: 558
 		public Color mycolor = Color.Red;
 
-		// Token: 0x0400022F RID: 559
 		private EffectParameter camerapos;
 
-		// Token: 0x04000230 RID: 560
 		private EffectTechnique shadowmap;
 
-		// Token: 0x04000231 RID: 561
 		private EffectTechnique depthtech;
 
-		// Token: 0x04000232 RID: 562
 		private EffectTechnique ballsnoshadow;
 
-		// Token: 0x04000233 RID: 563
 		private EffectTechnique optmisedballsnoshadow;
 
-		// Token: 0x04000234 RID: 564
 		private EffectTechnique ballsshadow;
 
-		// Token: 0x04000235 RID: 565
 		private Matrix world;
-		// Token: 0x06000643 RID: 1603 RVA: 0x00007C30 File Offset: 0x00005E30
 		public void ApplyPrediction(GameTime gameTime, TimeSpan latency, float packetSendTime)
 		{
 			// Positive when this packet arrived later than the running average (clockDelta, last
@@ -121,7 +90,6 @@ namespace NormalMappingEffect
 			}
 		}
 
-		// Token: 0x06000644 RID: 1604 RVA: 0x00007CAC File Offset: 0x00005EAC
 		public void UpdateRemote(int framesBetweenPackets, bool enablePrediction)
 		{
 			// With framesBetweenPackets = 4 the blend loses 0.25 per call and reaches zero after
@@ -158,7 +126,6 @@ namespace NormalMappingEffect
 			this.velocity = this.displayState.Velocity;
 		}
 
-		// Token: 0x06000645 RID: 1605 RVA: 0x00007D74 File Offset: 0x00005F74
 		private void UpdateState(ref poolball.balltate state)
 		{
 			// Velocity is applied as a per-step displacement, with no time scaling.
@@ -169,7 +136,6 @@ namespace NormalMappingEffect
 			state.Velocity -= state.Velocity * num;
 		}
 
-		// Token: 0x06000646 RID: 1606 RVA: 0x00007DC4 File Offset: 0x00005FC4
 		private void ApplySmoothing()
 		{
 			// Smoothing 1 shows the old state only, and 0 shows the new one.
@@ -184,7 +150,6 @@ namespace NormalMappingEffect
 			this.displayState.onground = this.simulationState.onground;
 		}
 
-		// Token: 0x06000647 RID: 1607 RVA: 0x00007E60 File Offset: 0x00006060
 		public void render(bool shadow, bool depth, bool noshadow, bool optmised, Matrix view, Matrix projection, Matrix splitlightview)
 		{
 			this.myeffect.Parameters["View"].SetValue(view);
@@ -221,13 +186,11 @@ namespace NormalMappingEffect
 			this.myracescreen.drawball();
 		}
 
-		// Token: 0x06000648 RID: 1608 RVA: 0x00007FAC File Offset: 0x000061AC
 		public void settexture(Texture2D newtexture)
 		{
 			this.myeffect.Parameters["Texture"].SetValue(newtexture);
 		}
 
-		// Token: 0x06000649 RID: 1609 RVA: 0x00007FD4 File Offset: 0x000061D4
 		public void setenviromentmap(TextureCube texturetoset)
 		{
 			// Only the first call sets the map. Later calls are ignored while setrendertarget
@@ -239,7 +202,6 @@ namespace NormalMappingEffect
 			this.setrendertarget = true;
 		}
 
-		// Token: 0x0600064B RID: 1611 RVA: 0x000080BC File Offset: 0x000062BC
 		public poolball(Effect effecttoclone, Texture2D balltexture, GameScreen myscreen)
 		{
 			this.Radius = 4.9f;
@@ -267,7 +229,6 @@ namespace NormalMappingEffect
 			this.playerheading = Vector3.Forward;
 		}
 
-		// Token: 0x0600064C RID: 1612 RVA: 0x00008250 File Offset: 0x00006450
 		public void seperateships()
 		{
 			for (int i = 0; i < this.myracescreen.balls.Count; i++)
@@ -275,30 +236,28 @@ namespace NormalMappingEffect
 				if (this.myracescreen.balls[i] != this)
 				{
 					Vector3 position = this.myracescreen.balls[i].position - this.position;
-					float num2 = this.Radius + this.myracescreen.balls[i].Radius;
-					float num3 = position.Length();
-					if (num3 < num2)
+					float touchdistance = this.Radius + this.myracescreen.balls[i].Radius;
+					float distance = position.Length();
+					if (distance < touchdistance)
 					{
 						// Centres closer than 1 unit fall back to a fixed push direction instead
 						// of scaling a near-zero vector.
-						if (num3 < 1f)
+						if (distance < 1f)
 						{
-							num3 = 1f;
+							distance = 1f;
 							position = Vector3.One;
 						}
 						// position * (sum/dist - 1) is the overlap depth along the centre line.
 						// With radii 4.9 + 4.9 = 9.8 at distance 8, the push is 1.8 units away
 						// from the other ball. Only this ball's velocity changes.
-						float num4 = num2 / num3 - 1f;
-						position *= num4;
-						float num5 = 1f;
-						this.velocity -= position * num5;
+						float overlapratio = touchdistance / distance - 1f;
+						position *= overlapratio;
+						this.velocity -= position;
 					}
 				}
 			}
 		}
 
-		// Token: 0x0600064D RID: 1613 RVA: 0x00008372 File Offset: 0x00006572
 		public override void impact(ref actor hitby, ref float impactforce)
 		{
 			// Sound and packet fire at most once per frame and only above 0.15. The base impact
@@ -311,7 +270,6 @@ namespace NormalMappingEffect
 			base.impact(ref hitby, ref impactforce);
 		}
 
-		// Token: 0x0600064E RID: 1614 RVA: 0x000083B4 File Offset: 0x000065B4
 		public override bool touch(actor touchedby)
 		{
 			// Type 2 never counts as first hit. Once firstballhit is set, it stays until cleared
@@ -323,7 +281,6 @@ namespace NormalMappingEffect
 			return true;
 		}
 
-		// Token: 0x0600064F RID: 1615 RVA: 0x000083E8 File Offset: 0x000065E8
 		public override void moveaftercollision(GameTime gameTime)
 		{
 			base.moveaftercollision(gameTime);
@@ -346,7 +303,6 @@ namespace NormalMappingEffect
 			this.velocity -= this.velocity * num;
 		}
 
-		// Token: 0x06000650 RID: 1616 RVA: 0x000084C0 File Offset: 0x000066C0
 		public override void update(GameTime gameTime)
 		{
 			base.update(gameTime);
@@ -415,16 +371,12 @@ namespace NormalMappingEffect
 			this.world = (Matrix.CreateScale(this.scale) * Matrix.CreateFromQuaternion(quaternion)) * Matrix.CreateTranslation(this.position);
 		}
 
-		// Token: 0x0200005C RID: 92
 		public struct balltate
 		{
-			// Token: 0x04000241 RID: 577
 			public Vector3 Position;
 
-			// Token: 0x04000242 RID: 578
 			public Vector3 Velocity;
 
-			// Token: 0x04000243 RID: 579
 			public bool onground;
 		}
 	}
