@@ -41,19 +41,19 @@ namespace NormalMappingEffect.screens
         {
             SpriteBatch spriteBatch = this.ScreenManager.SpriteBatch;
             SpriteFont font = this.ScreenManager.Font;
-            float num = 0.9f;
+            float messagescale = 0.9f;
             // Background fades to at most 80% black; at TransitionAlpha 255 that is 204.
             this.ScreenManager.FadeBackBufferToBlack((int)((float)base.TransitionAlpha * 0.8f));
             Viewport viewport = this.ScreenManager.GraphicsDevice.Viewport;
-            Vector2 vector = new Vector2((float)viewport.Width, (float)viewport.Height);
-            Vector2 vector2 = font.MeasureString(this.message) * num;
-            Vector2 vector3 = (vector - vector2) / 2f;
+            Vector2 viewportsize = new Vector2((float)viewport.Width, (float)viewport.Height);
+            Vector2 messagesize = font.MeasureString(this.message) * messagescale;
+            Vector2 messageposition = (viewportsize - messagesize) / 2f;
             // Inner fill panel, inset by 2 pixels on every side of the outer frame so the frame
             // shows as a border.
-            Rectangle rectangle = new Rectangle((int)vector3.X - 42 + 2, (int)vector3.Y - 86 + 2, (int)vector2.X + 84 - 4, (int)vector2.Y + 172 - 4);
+            Rectangle rectangle = new Rectangle((int)messageposition.X - 42 + 2, (int)messageposition.Y - 86 + 2, (int)messagesize.X + 84 - 4, (int)messagesize.Y + 172 - 4);
             // Frame is 42 pixels wider on each side and 86 pixels taller top and bottom than the
             // scaled text, leaving room for the heading and prompt.
-            Rectangle destinationRectangle = new Rectangle((int)vector3.X - 42, (int)vector3.Y - 86, (int)vector2.X + 84, (int)vector2.Y + 172);
+            Rectangle destinationRectangle = new Rectangle((int)messageposition.X - 42, (int)messageposition.Y - 86, (int)messagesize.X + 84, (int)messagesize.Y + 172);
             Color color = new Color((int)Color.Green.R, (int)Color.Green.G, (int)Color.Green.B, (int)base.TransitionAlpha);
             // The green colour built above is replaced here, so the frame always uses the menu
             // colour.
@@ -61,44 +61,44 @@ namespace NormalMappingEffect.screens
             spriteBatch.Begin();
             // Text is raised 5 pixels after the rectangles are computed, so the panel position is
             // not affected.
-            vector3.Y = vector3.Y - 5f;
+            messageposition.Y = messageposition.Y - 5f;
             spriteBatch.Draw(this.backgroundTexture, destinationRectangle, color);
             spriteBatch.Draw(this.gradientTexture, rectangle, new Color(color.ToVector3() * 0.3f));
             // Each string is drawn twice, first in black offset by 2 pixels as a drop shadow, then
             // in white on top.
-            Vector2 vector4 = new Vector2(2f, 2f);
-            spriteBatch.DrawString(font, this.message, vector3 + vector4, new Color(0, 0, 0, (int)base.TransitionAlpha), 0f, Vector2.Zero, num, SpriteEffects.None, 0f);
-            spriteBatch.DrawString(font, this.message, vector3, new Color(255, 255, 255, (int)base.TransitionAlpha), 0f, Vector2.Zero, num, SpriteEffects.None, 0f);
-            Vector2 vector5 = vector3;
+            Vector2 shadowoffset = new Vector2(2f, 2f);
+            spriteBatch.DrawString(font, this.message, messageposition + shadowoffset, new Color(0, 0, 0, (int)base.TransitionAlpha), 0f, Vector2.Zero, messagescale, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(font, this.message, messageposition, new Color(255, 255, 255, (int)base.TransitionAlpha), 0f, Vector2.Zero, messagescale, SpriteEffects.None, 0f);
+            Vector2 lineposition = messageposition;
             // Heading and prompt are centred on the preferred backbuffer size rather than the
             // viewport, so they only line up with the body when the two match.
-            Vector2 vector6 = new Vector2(HexyTrench.Program.graphics.PreferredBackBufferWidth / 2f, HexyTrench.Program.graphics.PreferredBackBufferHeight / 2f);
-            vector5 = vector6;
+            Vector2 screencentre = new Vector2(HexyTrench.Program.graphics.PreferredBackBufferWidth / 2f, HexyTrench.Program.graphics.PreferredBackBufferHeight / 2f);
+            lineposition = screencentre;
             // Prompt sits 33 pixels below the bottom of the body text, inside the 86-pixel bottom
             // margin.
-            vector5.Y += vector2.Y / 2f + 43f - 10f;
+            lineposition.Y += messagesize.Y / 2f + 43f - 10f;
             string text = "Press A to Continue";
-            float num2 = 0.75f;
-            Vector2 vector7 = vector5;
-            // Subtracting half the scaled size centres the prompt on vector5 instead of using it
+            float textscale = 0.75f;
+            Vector2 textposition = lineposition;
+            // Subtracting half the scaled size centres the prompt on lineposition instead of using it
             // as the top-left corner.
-            vector7 -= font.MeasureString(text) * num2 / 2f;
-            spriteBatch.DrawString(font, text, vector7 + vector4, new Color(0, 0, 0, (int)base.TransitionAlpha), 0f, Vector2.Zero, num2, SpriteEffects.None, 0f);
-            spriteBatch.DrawString(font, text, vector7, new Color(255, 255, 255, (int)base.TransitionAlpha), 0f, Vector2.Zero, num2, SpriteEffects.None, 0f);
+            textposition -= font.MeasureString(text) * textscale / 2f;
+            spriteBatch.DrawString(font, text, textposition + shadowoffset, new Color(0, 0, 0, (int)base.TransitionAlpha), 0f, Vector2.Zero, textscale, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(font, text, textposition, new Color(255, 255, 255, (int)base.TransitionAlpha), 0f, Vector2.Zero, textscale, SpriteEffects.None, 0f);
             // The 78/3 offset places the A icon over the letter A in the prompt; it depends on
             // this font and the 0.75 scale.
-            vector7.X += 78f;
-            vector7.Y += 3f;
-            spriteBatch.Draw(this.buttonATexture, vector7, null, new Color(255, 255, 255, (int)base.TransitionAlpha), 0f, new Vector2(0f, 0f), 0.4f, SpriteEffects.None, 0f);
-            vector5 = vector6;
-            num2 = 1.2f;
+            textposition.X += 78f;
+            textposition.Y += 3f;
+            spriteBatch.Draw(this.buttonATexture, textposition, null, new Color(255, 255, 255, (int)base.TransitionAlpha), 0f, new Vector2(0f, 0f), 0.4f, SpriteEffects.None, 0f);
+            lineposition = screencentre;
+            textscale = 1.2f;
             // Heading centre sits 43 pixels above the top of the body text, at 1.2 scale.
-            vector5.Y -= vector2.Y / 2f + 43f;
+            lineposition.Y -= messagesize.Y / 2f + 43f;
             text = tital;
-            vector7 = vector5;
-            vector7 -= font.MeasureString(text) * num2 / 2f;
-            spriteBatch.DrawString(font, text, vector7 + vector4, new Color(0, 0, 0, (int)base.TransitionAlpha), 0f, Vector2.Zero, num2, SpriteEffects.None, 0f);
-            spriteBatch.DrawString(font, text, vector7, new Color(255, 255, 255, (int)base.TransitionAlpha), 0f, Vector2.Zero, num2, SpriteEffects.None, 0f);
+            textposition = lineposition;
+            textposition -= font.MeasureString(text) * textscale / 2f;
+            spriteBatch.DrawString(font, text, textposition + shadowoffset, new Color(0, 0, 0, (int)base.TransitionAlpha), 0f, Vector2.Zero, textscale, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(font, text, textposition, new Color(255, 255, 255, (int)base.TransitionAlpha), 0f, Vector2.Zero, textscale, SpriteEffects.None, 0f);
             spriteBatch.End();
         }
         public override void LoadContent()
