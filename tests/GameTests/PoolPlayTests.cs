@@ -96,7 +96,7 @@ namespace GameTests
         {
             if (Get<bool>(ps, "placingwhite")) { ps.HandleInput(Harness.Pad(Buttons.A)); game.RunOneFrame(); }
             Set(ps, "cuerotation", (float)Math.Atan2(dx, dz));
-            // A builds power only once the balls rest and the cue ball is placed (poolscreen.14.cs)
+            // A builds power only once the balls rest and the cue ball is placed (poolscreen_handleinput.cs)
             Harness.RunUntil(game, () => !ps.ballsmoving && !ps.placingwhite && Get<bool>(ps, "finishedplacingwhite")
                 && Get<float>(ps, "twoballsmenufade") <= 0 && Get<float>(ps, "ballinhandfade") <= 0, 600, "ready to shoot");
             ps.HandleInput(Harness.Pad(Buttons.A));
