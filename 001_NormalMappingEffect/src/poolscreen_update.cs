@@ -262,15 +262,15 @@ namespace NormalMappingEffect
 				// Power as a fraction of the current maximum; e.g. 90 power with maxpower 180
 				// gives 0.5, which sets how far the cue pulls back and how hard it accelerates
 				// forward.
-				float num = players[playerturn, teamplayersnumber[playerturn]].poweramount / maxpower;
+				float powerratio = players[playerturn, teamplayersnumber[playerturn]].poweramount / maxpower;
 				if (shoveup)
 				{
-					// Pull-back phase: keeps drawing the cue back until it reaches -22*num-10, so
+					// Pull-back phase: keeps drawing the cue back until it reaches -22*powerratio-10, so
 					// a full-power shot pulls back to -32 and the weakest to about -10.
-					if (shuveamount > -22f * num - 10f)
+					if (shuveamount > -22f * powerratio - 10f)
 					{
 						shuveamount -= shoveaddamount * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
-						shoveaddamount += 200f * num * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+						shoveaddamount += 200f * powerratio * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
 					}
 					else
 					{
@@ -283,11 +283,11 @@ namespace NormalMappingEffect
 				}
 				else
 				{
-					shoveaddamount += 1400f * num * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
-					// Forward phase: the shot is fired only once the cue passes 2+10*num (e.g. 7
+					shoveaddamount += 1400f * powerratio * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+					// Forward phase: the shot is fired only once the cue passes 2+10*powerratio (e.g. 7
 					// at half power), so playshot runs exactly once and the pull-back flag is
 					// cleared in the same step.
-					if (shuveamount > 2f + 100f * num * 0.1f)
+					if (shuveamount > 2f + 100f * powerratio * 0.1f)
 					{
 						shuveamount = 0f;
 						playshot();
@@ -423,20 +423,20 @@ namespace NormalMappingEffect
 					{
 						if (!players[0, i].aiplayer && poolgameinfostorage.teamsplayers[0, i].localplayer && !currentplayerstillsignedin(players[0, i].controlmethod))
 						{
-							screens.poolmessageboxscreen poolmessageboxscreen2 = new screens.poolmessageboxscreen(Resources.signedout, false);
-							poolmessageboxscreen2.showbuttions = false;
+							screens.poolmessageboxscreen signedoutbox = new screens.poolmessageboxscreen(Resources.signedout, false);
+							signedoutbox.showbuttions = false;
 							quittomainmenu();
-							base.ScreenManager.AddScreen(poolmessageboxscreen2);
+							base.ScreenManager.AddScreen(signedoutbox);
 						}
 					}
 					for (int j = 0; j < hightestplayernumber[1]; j++)
 					{
 						if (!players[1, j].aiplayer && poolgameinfostorage.teamsplayers[1, j].localplayer && !currentplayerstillsignedin(players[1, j].controlmethod))
 						{
-							screens.poolmessageboxscreen poolmessageboxscreen3 = new screens.poolmessageboxscreen(Resources.signedout, false);
-							poolmessageboxscreen3.showbuttions = false;
+							screens.poolmessageboxscreen signedoutbox = new screens.poolmessageboxscreen(Resources.signedout, false);
+							signedoutbox.showbuttions = false;
 							quittomainmenu();
-							base.ScreenManager.AddScreen(poolmessageboxscreen3);
+							base.ScreenManager.AddScreen(signedoutbox);
 						}
 					}
 				}
@@ -744,21 +744,21 @@ namespace NormalMappingEffect
 				currentslidindtext.Add(floatingslidindtext[0]);
 				floatingslidindtext.RemoveAt(0);
 			}
-			int num2 = currentslidindtext.Count;
-			for (int num3 = 0; num3 < num2; num3++)
+			int listcount = currentslidindtext.Count;
+			for (int textindex = 0; textindex < listcount; textindex++)
 			{
-				if (currentslidindtext[num3].dead)
+				if (currentslidindtext[textindex].dead)
 				{
-					currentslidindtext.RemoveAt(num3);
-					num2--;
+					currentslidindtext.RemoveAt(textindex);
+					listcount--;
 				}
 			}
 			if (!drawcontroilscreen)
 			{
-				for (int num4 = 0; num4 < currentslidindtext.Count; num4++)
+				for (int textindex = 0; textindex < currentslidindtext.Count; textindex++)
 				{
-					currentslidindtext[num4].update(gameTime);
-					currentslidindtext[num4].screencolor = screencolor;
+					currentslidindtext[textindex].update(gameTime);
+					currentslidindtext[textindex].screencolor = screencolor;
 				}
 			}
 			// Covered is taken from this frame's focus after the HUD and camera code above already
@@ -916,67 +916,67 @@ namespace NormalMappingEffect
 				{
 					if (!players[playerturn, 0].aiplayer && players[playerturn, 0].teamset && players[playerturn, 0].ballsleft < 3)
 					{
-						screens.poolmessageboxscreen poolmessageboxscreen4 = new screens.poolmessageboxscreen(poolResource.demoover);
-						poolmessageboxscreen4.Accepted += buyselectedAccepted;
-						poolmessageboxscreen4.Cancelled += ConfirmQuitMessageBoxAccepted;
-						base.ScreenManager.AddScreen(poolmessageboxscreen4);
+						screens.poolmessageboxscreen demooverbox = new screens.poolmessageboxscreen(poolResource.demoover);
+						demooverbox.Accepted += buyselectedAccepted;
+						demooverbox.Cancelled += ConfirmQuitMessageBoxAccepted;
+						base.ScreenManager.AddScreen(demooverbox);
 					}
 				}
 				else if (!players[playerturn, 0].aiplayer && currentlowestballnumber > 7)
 				{
-					screens.poolmessageboxscreen poolmessageboxscreen5 = new screens.poolmessageboxscreen(poolResource.demoover);
-					poolmessageboxscreen5.Accepted += buyselectedAccepted;
-					poolmessageboxscreen5.Cancelled += ConfirmQuitMessageBoxAccepted;
-					base.ScreenManager.AddScreen(poolmessageboxscreen5);
+					screens.poolmessageboxscreen demooverbox = new screens.poolmessageboxscreen(poolResource.demoover);
+					demooverbox.Accepted += buyselectedAccepted;
+					demooverbox.Cancelled += ConfirmQuitMessageBoxAccepted;
+					base.ScreenManager.AddScreen(demooverbox);
 				}
 			}
-			num2 = Allactors.Count;
-			for (int num6 = 0; num6 < num2; num6++)
+			listcount = Allactors.Count;
+			for (int actorindex = 0; actorindex < listcount; actorindex++)
 			{
-				if (Allactors[num6].dead)
+				if (Allactors[actorindex].dead)
 				{
-					Allactors.RemoveAt(num6);
-					num2--;
-					num6--;
+					Allactors.RemoveAt(actorindex);
+					listcount--;
+					actorindex--;
 				}
 			}
 			// Potted balls are moved to the start position and removed; every type except 2 is
 			// kept in the potted list.
-			num2 = balls.Count;
-			for (int num7 = 0; num7 < num2; num7++)
+			listcount = balls.Count;
+			for (int ballindex = 0; ballindex < listcount; ballindex++)
 			{
-				if (balls[num7].dead)
+				if (balls[ballindex].dead)
 				{
-					poolball poolball2 = (poolball)balls[num7];
-					if (poolball2.mytype != 2)
+					poolball pottedball = (poolball)balls[ballindex];
+					if (pottedball.mytype != 2)
 					{
-						pottedballsballs.Add(balls[num7]);
+						pottedballsballs.Add(balls[ballindex]);
 					}
-					balls[num7].position = startpos;
-					balls.RemoveAt(num7);
-					num2--;
-					num7--;
+					balls[ballindex].position = startpos;
+					balls.RemoveAt(ballindex);
+					listcount--;
+					ballindex--;
 				}
 			}
 			foreach (actor actor in Allactors)
 			{
 				actor.update(gameTime);
 			}
-			foreach (poolball poolball3 in balls)
+			foreach (poolball ball in balls)
 			{
-				int num8 = 90;
+				int pocketnumber = 90;
 				// A ball also counts as potted if it leaves a 400-unit radius around the table
 				// centre, so one knocked off the table is never lost. Potting the cue ball asks
 				// for a new one.
-				if (ballinpocket(poolball3, out num8) || Vector3.Distance(poolball3.position, Vector3.Zero) > 400f)
+				if (ballinpocket(ball, out pocketnumber) || Vector3.Distance(ball.position, Vector3.Zero) > 400f)
 				{
 					if (firstballpotted == null)
 					{
-						firstballpotted = poolball3;
+						firstballpotted = ball;
 					}
-					ballpotted(poolball3, num8);
-					poolball3.dead = true;
-					if (poolball3 == cueball)
+					ballpotted(ball, pocketnumber);
+					ball.dead = true;
+					if (ball == cueball)
 					{
 						addnewcueball = true;
 					}
@@ -996,11 +996,11 @@ namespace NormalMappingEffect
 			}
 			// Control method 5 has no gamepad; other methods map to PlayerIndex by subtracting
 			// one, e.g. method 1 is PlayerIndex.One.
-			for (int num9 = 0; num9 < hightestplayernumber[0]; num9++)
+			for (int playernumber = 0; playernumber < hightestplayernumber[0]; playernumber++)
 			{
-				if (!players[0, num9].aiplayer && players[0, num9].controlmethod != 5)
+				if (!players[0, playernumber].aiplayer && players[0, playernumber].controlmethod != 5)
 				{
-					PlayerIndex playerIndex = (PlayerIndex)(players[0, num9].controlmethod - 1);
+					PlayerIndex playerIndex = (PlayerIndex)(players[0, playernumber].controlmethod - 1);
 					if (!GamePad.GetState(playerIndex).IsConnected)
 					{
 						SignedInGamer gamer = Gamer.SignedInGamers[playerIndex];
@@ -1009,11 +1009,11 @@ namespace NormalMappingEffect
 					}
 				}
 			}
-			for (int num10 = 0; num10 < hightestplayernumber[1]; num10++)
+			for (int playernumber = 0; playernumber < hightestplayernumber[1]; playernumber++)
 			{
-				if (!players[1, num10].aiplayer && players[1, num10].controlmethod != 5)
+				if (!players[1, playernumber].aiplayer && players[1, playernumber].controlmethod != 5)
 				{
-					PlayerIndex playerIndex = (PlayerIndex)(players[1, num10].controlmethod - 1);
+					PlayerIndex playerIndex = (PlayerIndex)(players[1, playernumber].controlmethod - 1);
 					if (!GamePad.GetState(playerIndex).IsConnected)
 					{
 						SignedInGamer gamer = Gamer.SignedInGamers[playerIndex];
