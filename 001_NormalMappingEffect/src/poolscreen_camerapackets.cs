@@ -417,44 +417,41 @@ namespace NormalMappingEffect
                 {
                     if (gameplayObject2 != ignoreobject)
                     {
-                        double num5 = Vector3.Distance(gameplayObject2.position, gameplayObject.position);
+                        double surfacedistance = Vector3.Distance(gameplayObject2.position, gameplayObject.position);
                         float outerRadius2 = gameplayObject2.Radius + gameplayObject.Radius;
-                        num5 -= outerRadius2;
+                        surfacedistance -= outerRadius2;
                         dir = ray;
                         // Quick reject: an actor whose surface is farther away than the path
                         // length cannot block it.
-                        if (dir.Length() >= num5)
+                        if (dir.Length() >= surfacedistance)
                         {
-                            Vector3 vector41 = dir;
-                            vector41.Normalize();
-                            Vector3 vector42 = gameplayObject2.position - gameplayObject.position;
-                            // num6 is how far along the path the actor's centre projects. A value
+                            Vector3 direction = dir;
+                            direction.Normalize();
+                            Vector3 tocentre = gameplayObject2.position - gameplayObject.position;
+                            // alongpath is how far along the path the actor's centre projects. A value
                             // of 0 or less means the actor is behind the ball.
-                            double num6 = Vector3.Dot(vector41, vector42);
-                            if (num6 > 0.0)
+                            double alongpath = Vector3.Dot(direction, tocentre);
+                            if (alongpath > 0.0)
                             {
-                                double num7 = vector42.Length();
-                                // num8 is the squared perpendicular distance from the actor's
+                                double centredistance = tocentre.Length();
+                                // perpendicularsquared is the squared perpendicular distance from the actor's
                                 // centre to the path. The path misses the actor when this is at
                                 // least the squared combined radius.
-                                double num8 = num7 * num7 - num6 * num6;
-                                double num9 = outerRadius2 * outerRadius2;
-                                if (num8 < num9)
+                                double perpendicularsquared = centredistance * centredistance - alongpath * alongpath;
+                                double radiussquared = outerRadius2 * outerRadius2;
+                                if (perpendicularsquared < radiussquared)
                                 {
-                                    double num10 = num9 - num8;
-                                    if (num10 >= 0.0)
+                                    double halfchordsquared = radiussquared - perpendicularsquared;
+                                    if (halfchordsquared >= 0.0)
                                     {
-                                        // num11 is the distance to first contact. For example,
-                                        // with num6 = 10, combined radius 3 and perpendicular
+                                        // contactdistance is the distance to first contact. For example,
+                                        // with alongpath = 10, combined radius 3 and perpendicular
                                         // distance 0, contact comes at 10 - 3 = 7, so the path is
                                         // blocked if the target is 7 or more away.
-                                        double num11 = num6 - Math.Sqrt(num10);
-                                        double num12 = ray.Length();
-                                        if (num12 >= num11)
+                                        double contactdistance = alongpath - Math.Sqrt(halfchordsquared);
+                                        double pathlength = ray.Length();
+                                        if (pathlength >= contactdistance)
                                         {
-                                            Vector3 vector43 = ray;
-                                            vector43.Normalize();
-                                            vector43 *= (float)num11;
                                             return false;
 
                                         }
