@@ -217,7 +217,7 @@ namespace NormalMappingEffect
                     // Slides the white at 20 units per second. For example, a 16 ms frame moves it
                     // 0.32 units. It is treated as arrived within an eighth of a radius, because
                     // the step can overshoot exact equality.
-                    mygamescreen.cueball.position += dir * 20f  * (float)((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                    mygamescreen.cueball.position += dir * 20f  * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
                     if (Vector3.Distance(mygamescreen.cueball.position, whiteplacementspots[whiteaimpoint]) < mygamescreen.cueball.Radius / 8f)
                     {
                         whitereadytobeplaced = true;
@@ -308,11 +308,11 @@ namespace NormalMappingEffect
                                 ontarget = true;
                                 if (mygamescreen.cuepoweramount < neededpower + aipowererror)
                                 {
-                                    mygamescreen.cuepoweramount += 80f * (float)((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                                    mygamescreen.cuepoweramount += 80f * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
                                 }
                                 else if (mygamescreen.cuepoweramount > neededpower + aipowererror)
                                 {
-                                    mygamescreen.cuepoweramount -= 85f * (float)((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                                    mygamescreen.cuepoweramount -= 85f * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
                                 }
                                 // Moves the applied aim error toward its target at 0.1 radian per
                                 // second. Jumping straight to it would snap the cue visibly.
@@ -320,7 +320,7 @@ namespace NormalMappingEffect
                                 {
                                     if (currentaimerror > aiaimerror)
                                     {
-                                        currentaimerror -= .1f * (float)((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                                        currentaimerror -= .1f * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
                                     }
                                     else
                                     {
@@ -330,7 +330,7 @@ namespace NormalMappingEffect
                                 }
                                 else if (currentaimerror < aiaimerror)
                                 {
-                                    currentaimerror += .1f * (float)((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                                    currentaimerror += .1f * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
                                 }
                                 else
                                 {
@@ -368,7 +368,7 @@ namespace NormalMappingEffect
                                                 }
                                                 else
                                                 {
-                                                    myplayer.poweramount += 160f * (float)((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                                                    myplayer.poweramount += 160f * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
                                                 }
                                             }
                                             else
@@ -379,7 +379,7 @@ namespace NormalMappingEffect
                                                 }
                                                 else
                                                 {
-                                                    myplayer.poweramount -= 160f * (float)((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                                                    myplayer.poweramount -= 160f * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
                                                 }
                                             }
                                         }

@@ -951,7 +951,7 @@ namespace NormalMappingEffect
                 {
                     // The timer counts whole milliseconds converted to seconds, and resets to 0
                     // whenever either side stops waiting.
-                    networkstartedtimer += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                    networkstartedtimer += (gameTime.ElapsedGameTime.Milliseconds / 1000f);
                     if (sentsatartmatch == false && networkstartedtimer > networkstartedtimermax)
                     {
 

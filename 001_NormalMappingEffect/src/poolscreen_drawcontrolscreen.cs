@@ -36,7 +36,7 @@ namespace NormalMappingEffect
                     // half a second. ElapsedGameTime.Milliseconds is only the millisecond part of
                     // the elapsed time, so a frame that lasts a second or more adds less than its
                     // full length.
-                    controlscreenoffset += 4000 * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                    controlscreenoffset += 4000 * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
                     // Clamped so the panel stops exactly centred and does not overshoot.
                     if (controlscreenoffset > 0) controlscreenoffset = 0;
                 }
@@ -45,7 +45,7 @@ namespace NormalMappingEffect
             {
                 if (controlscreenoffset < 2000)
                 {
-                    controlscreenoffset += 4000 * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                    controlscreenoffset += 4000 * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
                     // Once the panel is fully off-screen at 2000, the following frame clears
                     // drawcontroilscreen so the panel is no longer drawn.
                     if (controlscreenoffset > 2000) controlscreenoffset = 2000;

@@ -250,7 +250,7 @@ namespace NormalMappingEffect
                                     // ElapsedGameTime.Milliseconds is only the millisecond part of
                                     // the elapsed time, turned into seconds here. For example, 16
                                     // ms adds 0.016.
-                                    waitingatstartresenttimer += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                                    waitingatstartresenttimer += (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
                                 }
                                 else
                                 {

@@ -195,7 +195,7 @@ namespace NormalMappingEffect
 				// Milliseconds is an int, so each frame adds whole milliseconds only; a 16.7 ms
 				// frame counts as 16 ms (0.016 s). The same conversion is used by every timer in
 				// this method.
-				aracdescreentimer += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+				aracdescreentimer += (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 				if (aracdescreentimer > aracdescreentimermax)
 				{
 					arcadescreenmode++;
@@ -218,10 +218,10 @@ namespace NormalMappingEffect
 				// and -18, reversing when its speed drops below zero or it passes a limit.
 				if (shoveup)
 				{
-					shuveamount += shoveaddamount * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+					shuveamount += shoveaddamount * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 					if (shuveamount > -6f)
 					{
-						shoveaddamount -= 120f * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+						shoveaddamount -= 120f * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 						if (shoveaddamount < 0f || shuveamount > 2f)
 						{
 							shoveup = false;
@@ -230,15 +230,15 @@ namespace NormalMappingEffect
 					}
 					else
 					{
-						shoveaddamount += 95f * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+						shoveaddamount += 95f * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 					}
 				}
 				else
 				{
-					shuveamount -= shoveaddamount * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+					shuveamount -= shoveaddamount * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 					if (shuveamount < -12f)
 					{
-						shoveaddamount -= 120f * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+						shoveaddamount -= 120f * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 						if (shoveaddamount < 0f || shuveamount < -18f)
 						{
 							shoveup = true;
@@ -247,7 +247,7 @@ namespace NormalMappingEffect
 					}
 					else
 					{
-						shoveaddamount += 90f * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+						shoveaddamount += 90f * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 					}
 				}
 			}
@@ -269,12 +269,12 @@ namespace NormalMappingEffect
 					// a full-power shot pulls back to -32 and the weakest to about -10.
 					if (shuveamount > -22f * powerratio - 10f)
 					{
-						shuveamount -= shoveaddamount * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
-						shoveaddamount += 200f * powerratio * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+						shuveamount -= shoveaddamount * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
+						shoveaddamount += 200f * powerratio * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 					}
 					else
 					{
-						shoveaddamount -= 320f * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+						shoveaddamount -= 320f * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 						if (shoveaddamount < 1f)
 						{
 							shoveup = false;
@@ -283,7 +283,7 @@ namespace NormalMappingEffect
 				}
 				else
 				{
-					shoveaddamount += 1400f * powerratio * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+					shoveaddamount += 1400f * powerratio * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 					// Forward phase: the shot is fired only once the cue passes 2+10*powerratio (e.g. 7
 					// at half power), so playshot runs exactly once and the pull-back flag is
 					// cleared in the same step.
@@ -296,7 +296,7 @@ namespace NormalMappingEffect
 					}
 					else
 					{
-						shuveamount += shoveaddamount * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+						shuveamount += shoveaddamount * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 					}
 				}
 			}
@@ -555,7 +555,7 @@ namespace NormalMappingEffect
 			}
 			if (lerpcameratime < lerpcameratimermax)
 			{
-				lerpcameratime += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+				lerpcameratime += (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 			}
 			if (drawcontroilscreen)
 			{
@@ -575,7 +575,7 @@ namespace NormalMappingEffect
 			}
 			else if (covreedtimer < covreedtimermax)
 			{
-				covreedtimer += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+				covreedtimer += (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 			}
 			// Only a computer player's held button is kept; online, this is only cleared on the
 			// active system, so the remote computer's charge still shows.
@@ -602,7 +602,7 @@ namespace NormalMappingEffect
 			{
 				if (hudfadeamount > 0f)
 				{
-					hudfadeamount -= (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+					hudfadeamount -= (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 				}
 				else
 				{
@@ -611,7 +611,7 @@ namespace NormalMappingEffect
 			}
 			else if (hudfadeamount < 1f)
 			{
-				hudfadeamount += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+				hudfadeamount += (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 			}
 			else
 			{
@@ -737,7 +737,7 @@ namespace NormalMappingEffect
 			// The foul banner is queued only once per foul; sliding texts are shown one at a time,
 			// and the next is taken from the queue only when none is showing.
 			slidindtextaddtimemax = 1f;
-			slidindtextaddtime += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+			slidindtextaddtime += (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 			if (floatingslidindtext.Count > 0 && currentslidindtext.Count == 0)
 			{
 				slidindtextaddtime = 0f;
@@ -785,17 +785,17 @@ namespace NormalMappingEffect
 			}
 			else if (dpadtimer < dpadtimermax)
 			{
-				dpadtimer += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+				dpadtimer += (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 			}
 			if (raiseholder)
 			{
 				if (ballholderhight < 70f)
 				{
-					ballholderhight += 70f * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+					ballholderhight += 70f * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 				}
 				else if (ballholdertimer < ballholdertimermax)
 				{
-					ballholdertimer += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+					ballholdertimer += (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 				}
 				else
 				{
@@ -805,7 +805,7 @@ namespace NormalMappingEffect
 			}
 			else if (ballholderhight > 0f)
 			{
-				ballholderhight -= 70f * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+				ballholderhight -= 70f * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 			}
 			// Round-trips through radians so WrapAngle can fold the rotation into -180..180
 			// degrees; e.g. 190 becomes -170. This keeps the covered-screen spin from growing
@@ -830,12 +830,12 @@ namespace NormalMappingEffect
 					}
 					spinlerptime = 0f;
 				}
-				spinlerptime += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+				spinlerptime += (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 				if (spinlerptime > spinlerptimemax)
 				{
 					spinlerptime = spinlerptimemax;
 				}
-				spincameraRotation += 10f * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+				spincameraRotation += 10f * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 				backupspincameraRotation = spincameraRotation;
 				lerpcameraarc = cameraArc[cameramode];
 				lerpcameradistance = cameraDistance[cameramode];
@@ -845,7 +845,7 @@ namespace NormalMappingEffect
 			}
 			else
 			{
-				spinlerptime += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+				spinlerptime += (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 				if (spinlerptime > spinlerptimemax)
 				{
 					spinlerptime = spinlerptimemax;

@@ -91,7 +91,7 @@ namespace NormalMappingEffect
                             // ElapsedGameTime.Milliseconds is only the milliseconds part of the
                             // interval, from 0 to 999, so any whole seconds in a long frame are
                             // dropped.
-                            cuecameralerptime += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                            cuecameralerptime += (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
 
                         }
                         // Once the glide finishes, the timer is set to 1 rather than to the max.
@@ -172,7 +172,7 @@ namespace NormalMappingEffect
                     {
                         if (updatetimes == true)
                         {
-                            ballcameralerptime += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                            ballcameralerptime += (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
                         }
                         // Same reset-to-1 behaviour as the cue glide: once finished, the timer
                         // restarts at 1 and not at ballcameralerptimemax.
@@ -269,11 +269,11 @@ namespace NormalMappingEffect
                                 // The arcade look eases in or out at 0.4 per second, so it takes
                                 // 2.5 s to go fully between 0 and 1. The value is clamped to
                                 // [0,1].
-                                arcadelookamount += .4f * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                                arcadelookamount += .4f * (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
                             }
                             else
                             {
-                                arcadelookamount -= .4f * (float)(gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                                arcadelookamount -= .4f * (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
                             }
                             if (arcadelookamount > 1) arcadelookamount = 1;
                             if (arcadelookamount < 0) arcadelookamount = 0;
@@ -300,7 +300,7 @@ namespace NormalMappingEffect
                     {
                         if (updatetimes == true)
                         {
-                            introfadeintime += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                            introfadeintime += (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
                         }
 
                     }
@@ -324,7 +324,7 @@ namespace NormalMappingEffect
                         {
                             if (updatetimes == true)
                             {
-                                leftrighttimer += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                                leftrighttimer += (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
                             }
                             if (leftrighttimer > leftrighttimermax)
                             {
@@ -336,7 +336,7 @@ namespace NormalMappingEffect
                         {
                             if (updatetimes == true)
                             {
-                                leftrighttimer -= (float)(gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                                leftrighttimer -= (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
                             }
                             // Once the sweep has fully reversed, the versus and game-over fades
                             // are cleared and the timer is pinned at 0.
@@ -376,7 +376,7 @@ namespace NormalMappingEffect
                         cameraposition = camerapos1;
                         if (updatetimes == true)
                         {
-                            introcameratimer += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                            introcameratimer += (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
                         }
                         // When the 2 s flight finishes, intro mode ends, the game is flagged as
                         // started, and startnewgame runs in this same call.
@@ -411,7 +411,7 @@ namespace NormalMappingEffect
                         // ballholderhight is at or below 0.
                         if (updatetimes == true && ballholderhight <= 0)
                         {
-                            introcameratimer -= (float)(gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                            introcameratimer -= (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
                         }
                         if (introcameratimer < 0)
                         {
@@ -453,7 +453,7 @@ namespace NormalMappingEffect
                         longintropasstimermax = 15;
                         if (updatetimes == true)
                         {
-                            longintropasstimer += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                            longintropasstimer += (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
                         }
                         if (longintropasstimer > longintropasstimermax)
                         {
@@ -470,7 +470,7 @@ namespace NormalMappingEffect
                         lerptolongintrocameratimemax = 5;
                         if (updatetimes == true)
                         {
-                            lerptolongintrocameratime += (float)(gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+                            lerptolongintrocameratime += (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
                         }
                         if (lerptolongintrocameratime > lerptolongintrocameratimemax)
                         {

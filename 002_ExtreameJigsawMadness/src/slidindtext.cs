@@ -45,7 +45,7 @@ namespace ExtreameJigsawMadness
         public void update(GameTime gametime)
         {
             // Counts the seconds since construction. Update must run for dead to ever become true.
-            currenttime += (float)(gametime.ElapsedGameTime.Milliseconds / 1000f);
+            currenttime += (gametime.ElapsedGameTime.Milliseconds / 1000f);
             if (currenttime > maxtime)
             {
                 dead = true;

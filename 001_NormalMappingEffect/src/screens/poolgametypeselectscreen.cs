@@ -1393,7 +1393,7 @@ namespace NormalMappingEffect.screens
                 if (connectcontrollerfade > 0)
                 {
                     // Integer milliseconds are divided by 1000, so a 16 ms frame removes 0.016.
-                    connectcontrollerfade -= (float)(gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                    connectcontrollerfade -= (gameTime.ElapsedGameTime.Milliseconds / 1000f);
                 }
                 else
                 {
@@ -1410,7 +1410,7 @@ namespace NormalMappingEffect.screens
             {
                 if (connectcontrollerfade < 1)
                 {
-                    connectcontrollerfade += (float)((float)gameTime.ElapsedGameTime.Milliseconds / 1000);
+                    connectcontrollerfade += ((float)gameTime.ElapsedGameTime.Milliseconds / 1000);
                 }
                 else
                     connectcontrollerfade = 1;

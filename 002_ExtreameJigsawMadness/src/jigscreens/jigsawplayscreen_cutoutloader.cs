@@ -757,7 +757,7 @@ namespace ExtreameJigsawMadness.jigscreens
 
             // Milliseconds only holds the sub-second part of the elapsed time, so frames longer
             // than one second add less time than they took.
-            float delta = (float)(gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
+            float delta = (gameTime.ElapsedGameTime.Milliseconds / 1000.0f);
             droppicestimer += delta;
 
             if (droppicestimer > droppicestimermax[currentlevel])

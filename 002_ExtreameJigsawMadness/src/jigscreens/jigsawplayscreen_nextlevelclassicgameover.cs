@@ -64,7 +64,7 @@ namespace ExtreameJigsawMadness.jigscreens
                         loadingpos = Vector2.Lerp(endloadingpos, loadingpos, loadingslideontimer / loadingslideontimermax);
                         // Uses the Milliseconds component of the frame time, which only holds the
                         // sub-second part; a frame of one second or more adds less than it should.
-                        loadingslideontimer += (float)((float)(gametime.ElapsedGameTime.Milliseconds) / 1000f);
+                        loadingslideontimer += ((float)(gametime.ElapsedGameTime.Milliseconds) / 1000f);
                     }
                     else
                     {
@@ -84,7 +84,7 @@ namespace ExtreameJigsawMadness.jigscreens
                         // Slide off goes from the centre to the right off-screen point, the
                         // opposite side from where it entered.
                         loadingpos = Vector2.Lerp(loadingpos, startloadingpos, loadingslideontimer / loadingslideontimermax);
-                        loadingslideontimer += (float)((float)(gametime.ElapsedGameTime.Milliseconds) / 1000f);
+                        loadingslideontimer += ((float)(gametime.ElapsedGameTime.Milliseconds) / 1000f);
                     }
                     else
                     {
@@ -170,7 +170,7 @@ namespace ExtreameJigsawMadness.jigscreens
                 
                 // Spins at 2.4 radians per second, about one turn every 2.6 seconds, with the same
                 // sub-second frame time limit as the slide timer.
-                piecerotation += 2.4f * (float)((float)gametime.ElapsedGameTime.Milliseconds / 1000f);
+                piecerotation += 2.4f * ((float)gametime.ElapsedGameTime.Milliseconds / 1000f);
             
                 // A slightly larger, lighter copy sits under the darker spinner to give it a thin
                 // outline.
@@ -378,7 +378,7 @@ namespace ExtreameJigsawMadness.jigscreens
             if (fadeboardintimer > 0)
             {
                 // Counts down and clamps at zero so the fade never goes negative.
-                fadeboardintimer -= (float)(gametime.ElapsedGameTime.Milliseconds / 1000f);
+                fadeboardintimer -= (gametime.ElapsedGameTime.Milliseconds / 1000f);
             }
             else
             {
@@ -409,7 +409,7 @@ namespace ExtreameJigsawMadness.jigscreens
                     {
                         startadding = false;
                         gameoverpos = Vector2.Lerp(endgameoverscreenpos, gameoverpos, gameoverslideontimer / gameoverslideontimermax);
-                        gameoverslideontimer += (float)((float)(gametime.ElapsedGameTime.Milliseconds) / 1000f);
+                        gameoverslideontimer += ((float)(gametime.ElapsedGameTime.Milliseconds) / 1000f);
                     }
                     else
                     {
@@ -426,7 +426,7 @@ namespace ExtreameJigsawMadness.jigscreens
                     {
                         startadding = false;
                         gameoverpos = Vector2.Lerp(gameoverpos, startgameoverscreenpos, gameoverslideontimer / gameoverslideontimermax);
-                        gameoverslideontimer += (float)((float)(gametime.ElapsedGameTime.Milliseconds) / 1000f);
+                        gameoverslideontimer += ((float)(gametime.ElapsedGameTime.Milliseconds) / 1000f);
                     }
                     else
                     {

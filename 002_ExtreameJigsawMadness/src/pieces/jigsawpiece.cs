@@ -240,7 +240,7 @@ namespace ExtreameJigsawMadness.pieces
                 // up.
                 if (this.myrotation < this.baserotation + 90f)
                 {
-                    this.myrotation = this.myrotation + ((float)(gametime.ElapsedGameTime.Milliseconds / 1000f) * snapsped);
+                    this.myrotation = this.myrotation + ((gametime.ElapsedGameTime.Milliseconds / 1000f) * snapsped);
                 }
                 else
                 {
@@ -258,7 +258,7 @@ namespace ExtreameJigsawMadness.pieces
                 }
                 if (this.myrotation > this.baserotation - 90f)
                 {
-                    this.myrotation = this.myrotation - ((float)(gametime.ElapsedGameTime.Milliseconds / 1000f) * snapsped);
+                    this.myrotation = this.myrotation - ((gametime.ElapsedGameTime.Milliseconds / 1000f) * snapsped);
                 }
                 else
                 {
@@ -275,7 +275,7 @@ namespace ExtreameJigsawMadness.pieces
                 {
                     if (this.scale < this.scalemax)
                     {
-                        this.scale = this.scale + ((float)(gametime.ElapsedGameTime.Milliseconds / 1000f) * 0.3f);
+                        this.scale = this.scale + ((gametime.ElapsedGameTime.Milliseconds / 1000f) * 0.3f);
                         return;
                     }
                     else
@@ -288,7 +288,7 @@ namespace ExtreameJigsawMadness.pieces
                 {
                     if (this.scale > this.scalemin)
                     {
-                        this.scale = this.scale - ((float)(gametime.ElapsedGameTime.Milliseconds / 1000f) * 0.3f);
+                        this.scale = this.scale - ((gametime.ElapsedGameTime.Milliseconds / 1000f) * 0.3f);
                         return;
                     }
                     else
