@@ -20,7 +20,7 @@ namespace NormalMappingEffect
         /// Must be set before any collide or update call, because every pass walks its Allactors
         /// list.
         /// </summary>
-        public poolscreen myracescreen;
+        public poolscreen mypoolscreen;
 
         /// <summary>
         /// One candidate contact. Distance is measured along the movement ray from the mover's
@@ -74,7 +74,7 @@ namespace NormalMappingEffect
 
             Vector3 myMovement = movement;
             // For each other active actor...
-            foreach (actor hitObj in myracescreen.Allactors)
+            foreach (actor hitObj in mypoolscreen.Allactors)
             {
                 // Inactive actors are not filtered here; only the mover itself is skipped.
                 if (hitObj != gameplayObject )
@@ -186,7 +186,7 @@ namespace NormalMappingEffect
             
             Vector3 myMovement = movement;
             // For each other active actor...
-            foreach (actor hitObj in myracescreen.Allactors)
+            foreach (actor hitObj in mypoolscreen.Allactors)
             {
                 if (hitObj != gameplayObject)
                 {
@@ -583,23 +583,23 @@ namespace NormalMappingEffect
 
 
 		// clear collided this frame at start
-		for (int i=0;i<myracescreen.Allactors.Count;i++)
+		for (int i=0;i<mypoolscreen.Allactors.Count;i++)
 		{
-			myracescreen.Allactors[i].CollidedThisFrame=false;
+			mypoolscreen.Allactors[i].CollidedThisFrame=false;
 		}
 
 		// for each actor
-		for (int i=0;i<myracescreen.Allactors.Count;i++)
+		for (int i=0;i<mypoolscreen.Allactors.Count;i++)
 		{
 			// Actors are handled in list order, so an earlier actor's hit changes a later actor's
 			// velocity before that later actor is processed.
-			MoveAndCollide(myracescreen.Allactors[i], myracescreen.Allactors[i] .velocity);
+			MoveAndCollide(mypoolscreen.Allactors[i], mypoolscreen.Allactors[i] .velocity);
 
-			myracescreen.Allactors[i].moveaftercollision(gameTime);
+			mypoolscreen.Allactors[i].moveaftercollision(gameTime);
 			// Speeds below 0.04 (squared below 0.0016) on the ground are snapped to rest, so balls
 			// don't creep forever.
-			if (myracescreen.Allactors[i].onGround && myracescreen.Allactors[i].velocity.LengthSquared() < 0.0016f)
-			myracescreen.Allactors[i].velocity = Vector3.Zero;
+			if (mypoolscreen.Allactors[i].onGround && mypoolscreen.Allactors[i].velocity.LengthSquared() < 0.0016f)
+			mypoolscreen.Allactors[i].velocity = Vector3.Zero;
 
 			}
 

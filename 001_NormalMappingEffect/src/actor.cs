@@ -83,7 +83,7 @@ namespace NormalMappingEffect
 
         public Vector3[] walledges = new Vector3[14];
 
-        public poolscreen myracescreen;
+        public poolscreen mypoolscreen;
         public int type;
         public bool dead;
         public BoundingSphere myboundingsphere;
@@ -252,7 +252,7 @@ namespace NormalMappingEffect
             this.myboundingsphere.Center = this.position;
             this.myboundingsphere.Radius = this.Radius;
 
-            this.myracescreen.myoctree.collideswithtris(this, ref packet);
+            this.mypoolscreen.myoctree.collideswithtris(this, ref packet);
             packet.m_collisionNormal.Normalize();
         }
 
@@ -425,7 +425,7 @@ namespace NormalMappingEffect
             // further.
             for (int i = 0; i < 6; i++)
             {
-                if (Vector3.DistanceSquared(position, myracescreen.myballsucker[i].position) < myracescreen.myballsucker[i].radius * myracescreen.myballsucker[i].radius)
+                if (Vector3.DistanceSquared(position, mypoolscreen.myballsucker[i].position) < mypoolscreen.myballsucker[i].radius * mypoolscreen.myballsucker[i].radius)
                 {
                     cor = 1.11f;
                     break;
@@ -460,7 +460,7 @@ namespace NormalMappingEffect
 
                 if (j > 0.2f)
                 {
-                    myracescreen.soundBank.PlayCue("hitcusion");
+                    mypoolscreen.soundBank.PlayCue("hitcusion");
                 }
             }
             // The bounce consumes a recursion level so the remaining velocity is resolved with

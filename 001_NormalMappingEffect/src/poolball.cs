@@ -178,12 +178,12 @@ namespace NormalMappingEffect
 			{
 				this.myeffect.CurrentTechnique = this.ballsshadow;
 			}
-			this.camerapos.SetValue(this.myracescreen.cameraposition);
-			this.myeffect.Parameters["LightDirection"].SetValue(-this.myracescreen.lightDir);
+			this.camerapos.SetValue(this.mypoolscreen.cameraposition);
+			this.myeffect.Parameters["LightDirection"].SetValue(-this.mypoolscreen.lightDir);
 			// Apply commits the parameters set above. Anything changed after it would not reach
 			// this draw.
 			this.myeffect.CurrentTechnique.Passes[0].Apply();
-			this.myracescreen.drawball();
+			this.mypoolscreen.drawball();
 		}
 
 		public void settexture(Texture2D newtexture)
@@ -206,7 +206,7 @@ namespace NormalMappingEffect
 		{
 			this.Radius = 4.9f;
 			this.Mass = 1f;
-			this.myracescreen = (poolscreen)myscreen;
+			this.mypoolscreen = (poolscreen)myscreen;
 			// The sphere is 1 unit larger than the ball.
 			this.myboundingsphere = new BoundingSphere(this.position, this.Radius + 1f);
 			// The passed Effect is used as is, not copied. Any ball given the same instance shares
@@ -214,8 +214,8 @@ namespace NormalMappingEffect
 			this.myeffect = effecttoclone;
 			this.myeffect.Parameters["Texture"].SetValue(balltexture);
 			// 64 pixels per cube face.
-			this.RefCubeMap = new RenderTargetCube(this.myracescreen.ScreenManager.GraphicsDevice, 64, false, SurfaceFormat.Color, DepthFormat.Depth24);
-			this.myeffect.Parameters["LightDirection"].SetValue(-this.myracescreen.lightDir);
+			this.RefCubeMap = new RenderTargetCube(this.mypoolscreen.ScreenManager.GraphicsDevice, 64, false, SurfaceFormat.Color, DepthFormat.Depth24);
+			this.myeffect.Parameters["LightDirection"].SetValue(-this.mypoolscreen.lightDir);
 			this.shadowmap = this.myeffect.Techniques["CreateShadowMap"];
 			this.depthtech = this.myeffect.Techniques["depthTechnique1"];
 			this.ballsnoshadow = this.myeffect.Techniques["ballsDrawWithNoShadowMap"];
@@ -229,14 +229,14 @@ namespace NormalMappingEffect
 			this.playerheading = Vector3.Forward;
 		}
 
-		public void seperateships()
+		public void separateballs()
 		{
-			for (int i = 0; i < this.myracescreen.balls.Count; i++)
+			for (int i = 0; i < this.mypoolscreen.balls.Count; i++)
 			{
-				if (this.myracescreen.balls[i] != this)
+				if (this.mypoolscreen.balls[i] != this)
 				{
-					Vector3 position = this.myracescreen.balls[i].position - this.position;
-					float touchdistance = this.Radius + this.myracescreen.balls[i].Radius;
+					Vector3 position = this.mypoolscreen.balls[i].position - this.position;
+					float touchdistance = this.Radius + this.mypoolscreen.balls[i].Radius;
 					float distance = position.Length();
 					if (distance < touchdistance)
 					{
@@ -264,8 +264,8 @@ namespace NormalMappingEffect
 			// still runs every time.
 			if (!this.CollidedThisFrame && impactforce > 0.15f)
 			{
-				this.myracescreen.sendimpactpacket();
-				this.myracescreen.soundBank.PlayCue("ballimpact");
+				this.mypoolscreen.sendimpactpacket();
+				this.mypoolscreen.soundBank.PlayCue("ballimpact");
 			}
 			base.impact(ref hitby, ref impactforce);
 		}
@@ -274,9 +274,9 @@ namespace NormalMappingEffect
 		{
 			// Type 2 never counts as first hit. Once firstballhit is set, it stays until cleared
 			// elsewhere.
-			if (this.myracescreen.firstballhit == null && this.mytype != 2)
+			if (this.mypoolscreen.firstballhit == null && this.mytype != 2)
 			{
-				this.myracescreen.firstballhit = this;
+				this.mypoolscreen.firstballhit = this;
 			}
 			return true;
 		}

@@ -434,7 +434,7 @@ namespace NormalMappingEffect
             world2ball.position = new Vector3(85, 15.7027817f, 5);
             Allactors.Add(world2ball);
             world2ball.mycolor = Color.White;
-            world2ball.myracescreen = this;
+            world2ball.mypoolscreen = this;
             cueball = world2ball;
             world2ball.myballnumber = 0;
             world2ball.mytype = 2;
@@ -632,7 +632,7 @@ namespace NormalMappingEffect
                         world2ball.settexture(yellowtexture);
                 }
                 world2ball.myballnumber = number;
-                world2ball.myracescreen = this;
+                world2ball.mypoolscreen = this;
                 balls.Add(world2ball);
             }
             else if (currentgametype == gametype.nineball)
@@ -642,7 +642,7 @@ namespace NormalMappingEffect
                 poolball world2ball = new poolball(balleffects[number], texturetopaintballwith, this);
                 world2ball.position = position;
                 Allactors.Add(world2ball);
-                world2ball.myracescreen = this;
+                world2ball.mypoolscreen = this;
                 world2ball.myballnumber = number;
                 balls.Add(world2ball);
                 world2ball.simulationState.Position = position;

@@ -79,7 +79,7 @@ namespace NormalMappingEffect
             GenerateRandomLights();
             mycollisionmanager=new CollisionManager();
             // The collision manager keeps a back reference to this screen.
-            mycollisionmanager.myracescreen = this;
+            mycollisionmanager.mypoolscreen = this;
            
           
             spriteBatch = ScreenManager.SpriteBatch;

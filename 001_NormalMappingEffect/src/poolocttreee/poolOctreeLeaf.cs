@@ -194,7 +194,7 @@ public class poolOctreeLeaf
             {
                 // Vertices go in as 2, 1, 0. Changing the order flips the winding that
                 // collideTriangle receives.
-                cotissionactor.myracescreen.collideTriangle(mymodel.points[2], mymodel.points[1], mymodel.points[0], mymodel.normal, ref colPackage);
+                cotissionactor.mypoolscreen.collideTriangle(mymodel.points[2], mymodel.points[1], mymodel.points[0], mymodel.normal, ref colPackage);
             }
         }
         foreach (poolOctreeLeaf childLeaf in ChildLeaves)
@@ -215,7 +215,7 @@ public class poolOctreeLeaf
 
             if (cotissionactor.myboundingsphere.Intersects(testray)!=null)
             {
-                cotissionactor.myracescreen.collideTriangle(mymodel.points[2], mymodel.points[1], mymodel.points[0], mymodel.normal, ref colPackage);
+                cotissionactor.mypoolscreen.collideTriangle(mymodel.points[2], mymodel.points[1], mymodel.points[0], mymodel.normal, ref colPackage);
             }
         }
         foreach (poolOctreeLeaf childLeaf in ChildLeaves)
