@@ -335,9 +335,9 @@ namespace NormalMappingEffect
                             // them.
                             if (!setlights)
                             {
-                                for (int nnggf = 0; nnggf < numberoflights; ++nnggf)
+                                for (int lightindex = 0; lightindex < numberoflights; ++lightindex)
                                 {
-                                    lights[nnggf].UpdateLight(effect.Parameters["lights"].Elements[nnggf]);
+                                    lights[lightindex].UpdateLight(effect.Parameters["lights"].Elements[lightindex]);
                                 }
                                 effect.Parameters["SpecularPower"].SetValue(70f);
                                 effect.Parameters["Shininess"].SetValue(1.9f);
@@ -387,9 +387,9 @@ namespace NormalMappingEffect
                                 effect.CurrentTechnique = effect.Techniques["Technique1"];
                                 if (!setlights)
                                 {
-                                    for (int nnggf = 0; nnggf < numberoflights; ++nnggf)
+                                    for (int lightindex = 0; lightindex < numberoflights; ++lightindex)
                                     {
-                                        lights[nnggf].UpdateLight(effect.Parameters["lights"].Elements[nnggf]);
+                                        lights[lightindex].UpdateLight(effect.Parameters["lights"].Elements[lightindex]);
                                     }
                                     effect.Parameters["SpecularPower"].SetValue(100f);
                                     effect.Parameters["Shininess"].SetValue(.6f);
@@ -425,9 +425,9 @@ namespace NormalMappingEffect
                             {
                                 if (!setlights)
                                 {
-                                    for (int nnggf = 0; nnggf < numberoflights; ++nnggf)
+                                    for (int lightindex = 0; lightindex < numberoflights; ++lightindex)
                                     {
-                                        lights[nnggf].UpdateLight(effect.Parameters["lights"].Elements[nnggf]);
+                                        lights[lightindex].UpdateLight(effect.Parameters["lights"].Elements[lightindex]);
                                     }
                                 }
                                 effect.CurrentTechnique = effect.Techniques["fanTechnique1"];
@@ -452,9 +452,9 @@ namespace NormalMappingEffect
                             {
                                 if (!setlights)
                                 {
-                                    for (int nnggf = 0; nnggf < numberoflights; ++nnggf)
+                                    for (int lightindex = 0; lightindex < numberoflights; ++lightindex)
                                     {
-                                        lights[nnggf].UpdateLight(effect.Parameters["lights"].Elements[nnggf]);
+                                        lights[lightindex].UpdateLight(effect.Parameters["lights"].Elements[lightindex]);
                                     }
                                 }
 
@@ -518,9 +518,9 @@ namespace NormalMappingEffect
                             {
                                 if (!setlights)
                                 {
-                                    for (int nnggf = 0; nnggf < numberoflights; ++nnggf)
+                                    for (int lightindex = 0; lightindex < numberoflights; ++lightindex)
                                     {
-                                        lights[nnggf].UpdateLight(effect.Parameters["lights"].Elements[nnggf]);
+                                        lights[lightindex].UpdateLight(effect.Parameters["lights"].Elements[lightindex]);
                                     }
                                 }
                                 effect.CurrentTechnique = effect.Techniques["Technique1"];
@@ -555,9 +555,9 @@ namespace NormalMappingEffect
                                 {
                                     if (!setlights)
                                     {
-                                        for (int nnggf = 0; nnggf < numberoflights; ++nnggf)
+                                        for (int lightindex = 0; lightindex < numberoflights; ++lightindex)
                                         {
-                                            lights[nnggf].UpdateLight(effect.Parameters["lights"].Elements[nnggf]);
+                                            lights[lightindex].UpdateLight(effect.Parameters["lights"].Elements[lightindex]);
                                         }
                                     }
                                     effect.CurrentTechnique = effect.Techniques["Technique1glass"];
@@ -716,9 +716,9 @@ namespace NormalMappingEffect
                         {
                             if (!setlights)
                             {
-                                for (int nnggf = 0; nnggf < numberoflights; ++nnggf)
+                                for (int lightindex = 0; lightindex < numberoflights; ++lightindex)
                                 {
-                                    lights[nnggf].UpdateLight(effect.Parameters["lights"].Elements[nnggf]);
+                                    lights[lightindex].UpdateLight(effect.Parameters["lights"].Elements[lightindex]);
                                 }
                             }
                             effect.CurrentTechnique = effect.Techniques["Technique1glass"];
@@ -744,9 +744,9 @@ namespace NormalMappingEffect
                         {
                             // Light data for both window models is uploaded on every frame, not
                             // only while setlights is false.
-                            for (int nnggf = 0; nnggf < numberoflights; ++nnggf)
+                            for (int lightindex = 0; lightindex < numberoflights; ++lightindex)
                             {
-                                lights[nnggf].UpdateLight(effect.Parameters["lights"].Elements[nnggf]);
+                                lights[lightindex].UpdateLight(effect.Parameters["lights"].Elements[lightindex]);
                             }
                             effect.CurrentTechnique = effect.Techniques["Technique1"];
                             Matrix transformGlobal = boneswindows[mesh.ParentBone.Index] * getpubbackgroundmatrix();
@@ -768,9 +768,9 @@ namespace NormalMappingEffect
                     {
                         foreach (Effect effect in mesh.Effects)
                         {
-                            for (int nnggf = 0; nnggf < numberoflights; ++nnggf)
+                            for (int lightindex = 0; lightindex < numberoflights; ++lightindex)
                             {
-                                lights[nnggf].UpdateLight(effect.Parameters["lights"].Elements[nnggf]);
+                                lights[lightindex].UpdateLight(effect.Parameters["lights"].Elements[lightindex]);
                             }
                             effect.CurrentTechnique = effect.Techniques["Technique1"];
                             Matrix transformGlobal = boneswindows[mesh.ParentBone.Index] * getpubbackgroundmatrix();
@@ -801,9 +801,9 @@ namespace NormalMappingEffect
                         {
                             if (!setlights)
                             {
-                                for (int nnggf = 0; nnggf < numberoflights; ++nnggf)
+                                for (int lightindex = 0; lightindex < numberoflights; ++lightindex)
                                 {
-                                    lights[nnggf].UpdateLight(effect.Parameters["lights"].Elements[nnggf]);
+                                    lights[lightindex].UpdateLight(effect.Parameters["lights"].Elements[lightindex]);
                                 }
                             }
                             effect.CurrentTechnique = effect.Techniques["Technique1glass"];
@@ -872,9 +872,9 @@ namespace NormalMappingEffect
                                     // light data even after a device reset.
                                     if (!cuesetlights)
                                     {
-                                        for (int nnggf = 0; nnggf < numberoflights; ++nnggf)
+                                        for (int lightindex = 0; lightindex < numberoflights; ++lightindex)
                                         {
-                                            lights[nnggf].UpdateLight(effect.Parameters["lights"].Elements[nnggf]);
+                                            lights[lightindex].UpdateLight(effect.Parameters["lights"].Elements[lightindex]);
                                         }
                                         cuesetlights = true;
                                     }
@@ -1004,9 +1004,9 @@ namespace NormalMappingEffect
                         {
                             if (!setlights)
                             {
-                                for (int nnggf = 0; nnggf < numberoflights; ++nnggf)
+                                for (int lightindex = 0; lightindex < numberoflights; ++lightindex)
                                 {
-                                    lights[nnggf].UpdateLight(effect.Parameters["lights"].Elements[nnggf]);
+                                    lights[lightindex].UpdateLight(effect.Parameters["lights"].Elements[lightindex]);
                                 }
                             }
                             // The glass mesh is scaled by 1.9 and then offset by (0, -11, 5.5) to
@@ -1444,18 +1444,18 @@ namespace NormalMappingEffect
                                             // arrow points along the arc. If that direction is
                                             // vertical, the cross product is zero and the
                                             // normalise has nothing to work on.
-                                            Vector3 faceedakf0 = Vector3.Cross(Vector3.Up, directions);
-                                            Vector3.Normalize(ref faceedakf0, out faceedakf0);
-                                            Vector3 faceedakf1 = (directions);
-                                            Vector3.Normalize(ref faceedakf1, out faceedakf1);
-                                            Vector3 faceedakf2 = Vector3.Cross(faceedakf1, faceedakf0);
+                                            Vector3 arrowside = Vector3.Cross(Vector3.Up, directions);
+                                            Vector3.Normalize(ref arrowside, out arrowside);
+                                            Vector3 arrowforward = (directions);
+                                            Vector3.Normalize(ref arrowforward, out arrowforward);
+                                            Vector3 arrowup = Vector3.Cross(arrowforward, arrowside);
                                             Matrix mirrorEffect = new Matrix(
-                                                        faceedakf0.X, faceedakf0.Y, faceedakf0.Z, 0.0f,
-                                                        faceedakf2.X, faceedakf2.Y, faceedakf2.Z, 0.0f,
-                                                        faceedakf1.X, faceedakf1.Y, faceedakf1.Z, 0.0f,
+                                                        arrowside.X, arrowside.Y, arrowside.Z, 0.0f,
+                                                        arrowup.X, arrowup.Y, arrowup.Z, 0.0f,
+                                                        arrowforward.X, arrowforward.Y, arrowforward.Z, 0.0f,
                                                         0f, 0f, 0f, 1f);
-                                            Matrix matzzz = bones7[0] * Matrix.CreateRotationY(MathHelper.ToRadians(90)) * mirrorEffect * Matrix.CreateScale(.23f) * Matrix.CreateTranslation(new Vector3(0, 0, 0)) * Matrix.CreateTranslation(cueballposition);
-                                            effect.World = matzzz;
+                                            Matrix arrowworld = bones7[0] * Matrix.CreateRotationY(MathHelper.ToRadians(90)) * mirrorEffect * Matrix.CreateScale(.23f) * Matrix.CreateTranslation(new Vector3(0, 0, 0)) * Matrix.CreateTranslation(cueballposition);
+                                            effect.World = arrowworld;
                                             effect.View = view;
                                             effect.Projection = projection;
                                             effect.Alpha = 1f - ((float)i / (float)lengthbetweentrail);
@@ -1483,22 +1483,22 @@ namespace NormalMappingEffect
                     showaistuff = false;
                     if (showaistuff && players[playerturn, teamplayersnumber[playerturn]].aiplayer && players[playerturn, teamplayersnumber[playerturn]].myai != null)
                     {
-                        for (int fff = 0; fff < players[playerturn, teamplayersnumber[playerturn]].myai.allvalidshots.Count; ++fff)
+                        for (int shotindex = 0; shotindex < players[playerturn, teamplayersnumber[playerturn]].myai.allvalidshots.Count; ++shotindex)
                         {
                             ScreenManager.GraphicsDevice.RasterizerState = RasterizerState.CullClockwise;
                             ScreenManager.basicEffect.DiffuseColor = Color.Turquoise.ToVector3();
 
-                            DrawCircleball(players[playerturn, teamplayersnumber[playerturn]].myai.allvalidshots[fff].targetpoint);
+                            DrawCircleball(players[playerturn, teamplayersnumber[playerturn]].myai.allvalidshots[shotindex].targetpoint);
 
 
 
                             ScreenManager.GraphicsDevice.RasterizerState = RasterizerState.CullCounterClockwise;
-                            ScreenManager.basicEffect.DiffuseColor = Color.Lerp(Color.Red, Color.Green, (float)(Math.Abs(players[playerturn, teamplayersnumber[playerturn]].myai.allvalidshots[fff].dot))).ToVector3();
+                            ScreenManager.basicEffect.DiffuseColor = Color.Lerp(Color.Red, Color.Green, (float)(Math.Abs(players[playerturn, teamplayersnumber[playerturn]].myai.allvalidshots[shotindex].dot))).ToVector3();
                             ScreenManager.basicEffect.World = Matrix.Identity;
                             foreach (EffectPass pass in ScreenManager.basicEffect.CurrentTechnique.Passes)
                             {
                                 pass.Apply();
-                                drawline(players[playerturn, teamplayersnumber[playerturn]].myai.allvalidshots[fff].pocket, players[playerturn, teamplayersnumber[playerturn]].myai.allvalidshots[fff].targetpoint);
+                                drawline(players[playerturn, teamplayersnumber[playerturn]].myai.allvalidshots[shotindex].pocket, players[playerturn, teamplayersnumber[playerturn]].myai.allvalidshots[shotindex].targetpoint);
                             }
                         }
                     }
@@ -1664,7 +1664,7 @@ namespace NormalMappingEffect
                         }
                     }
                 }
-                float fffs;
+                float fadeamount;
                 // The round text is shown while leftrighttimer runs, and starts fading out once
                 // the timer drops to 2.5 or below.
                 if (leftrighttimer > 0f)
@@ -1686,8 +1686,8 @@ namespace NormalMappingEffect
 
                         // The intro fade goes from opaque to clear as introfadeintime rises
                         // towards its maximum. At half the maximum, the fade is at 0.5.
-                        fffs = 1f - (this.introfadeintime / this.introfadeintmax);
-                        this.drawfade(fffs);
+                        fadeamount = 1f - (this.introfadeintime / this.introfadeintmax);
+                        this.drawfade(fadeamount);
                     }
                     else if (drawintropass1 && !drawlongintropass && leftrighttimer <= 0f)
                     {

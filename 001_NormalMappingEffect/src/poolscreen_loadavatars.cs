@@ -806,9 +806,9 @@ namespace NormalMappingEffect
                 // so that it is centered on the ball before it.
                 myspot1.Z += horimove1;
 
-                for (int zzz = 0; zzz < 3; zzz++)
+                for (int rowball = 0; rowball < 3; rowball++)
                 {
-                    if (zzz != 1)
+                    if (rowball != 1)
                     {
                         addballpos(myspot1, ballnumberinpram);
                         ballnumberinpram--;
