@@ -827,8 +827,6 @@ namespace NormalMappingEffect
             // would not compare with pot shots.
             if (allvalidshots.Count > 0)
             {
-                if (onlypottingshots)
-                    return true;
                 Random rand = new Random();
                 shots s = allvalidshots[rand.Next(allvalidshots.Count)];
                 Vector3 bestpoint = s.targetpoint;
@@ -997,8 +995,6 @@ namespace NormalMappingEffect
             }
             if (allvalidshots.Count > 0)
             {
-                if (onlypottingshots)
-                    return true;
                 Random rand = new Random();
                 shots s = allvalidshots[rand.Next(allvalidshots.Count)];
                 Vector3 bestpoint = s.targetpoint;

@@ -507,7 +507,6 @@ namespace NormalMappingEffect.screens
                 sessionType = NetworkSessionType.PlayerMatch;
                 IEnumerable<SignedInGamer> localGamers = ChooseGamers(sessionType, menupauser);
                 
-                sessionType = NetworkSessionType.PlayerMatch;
                 poolliveselectscreen thisscreen2 = new poolliveselectscreen();
                 thisscreen2.sessionType = sessionType;
                 thisscreen2.onlyrealplayer = true;
