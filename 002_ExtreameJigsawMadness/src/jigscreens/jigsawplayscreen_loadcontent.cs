@@ -397,7 +397,7 @@ namespace ExtreameJigsawMadness.jigscreens
                 }
             }
 
-            int newboardersize = 1420;
+            int newboardersize = 140;
 
             if (HexyTrench.Program.widescreen)
             {
